@@ -1,0 +1,5 @@
+namespace UserInterface
+{
+		public delegate void Form1ControlEnabled(bool Enable);
+		public delegate void SetMainFormTopMostHandle(bool topmost);
+}
