@@ -94,7 +94,7 @@ namespace InstallClass
         {
 
             string path = this.Context.Parameters["assemblypath"];
-            string directory = path.Substring(0, path.LastIndexOf('\\'));
+            string directory = Path.GetDirectoryName(path);
             RegistryKey rsg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
 
             rsg.SetValue("UPS Utility", directory+ "\\UserInterface.exe");

@@ -1,0 +1,49 @@
+using System;
+using System.Collections;
+using System.IO;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+//The setup's custom action, run by the README's example host
+public class InstallerTests
+{
+    const string RunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+
+    static string NewDir()
+    {
+        return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "upsinstall-" + Guid.NewGuid().ToString("N"))).FullName;
+    }
+
+    [Fact]
+    public void AfterInstallWritesTheRunValue()
+    {
+        string dir = NewDir();
+        new InstallHost.HostedInstaller(dir).Install(new Hashtable());
+        Assert.Equal(dir + "\\UserInterface.exe", Registry.LocalMachine.OpenSubKey(RunKey).GetValue("UPS Utility"));
+    }
+
+    [Fact]
+    public void BeforeUninstallRemovesServiceDatabaseFirewallRuleAndRunValue()
+    {
+        string dir = NewDir();
+        string log = Path.Combine(dir, "cmd.log");
+        File.WriteAllText(Path.Combine(dir, "Data.mdb"), "");
+        InstallHost.HostedInstaller installer = new InstallHost.HostedInstaller(dir);
+        Registry.LocalMachine.OpenSubKey(RunKey, true).SetValue("UPS Utility", dir + "\\UserInterface.exe");
+        Environment.SetEnvironmentVariable("CMD_LOG", log);
+        Environment.SetEnvironmentVariable("PATH", Repo.Path("stubs/path") + ":" + Environment.GetEnvironmentVariable("PATH"));
+
+        installer.Uninstall(null);
+
+        Assert.False(File.Exists(Path.Combine(dir, "Data.mdb")));
+        Assert.Null(Registry.LocalMachine.OpenSubKey(RunKey).GetValue("UPS Utility"));
+        //the firewall rule goes to a second cmd.exe that the installer doesn't wait for
+        for (int i = 0; i < 50 && !File.ReadAllText(log).Contains("netsh"); i++) System.Threading.Thread.Sleep(100);
+        string commands = File.ReadAllText(log);
+        Assert.Contains("cd \"" + dir + "\"", commands);
+        Assert.Contains("installutil -u UPSUtilityService.exe", commands);
+        Assert.Contains("netsh advfirewall firewall delete rule name = UPSUtilityService", commands);
+    }
+}
