@@ -604,14 +604,12 @@ namespace UserInterface
                     saveFileDialog1.FileName = SaveName + ".xls";
                     saveFileDialog1.InitialDirectory = System.Windows.Forms.Application.StartupPath;
 
-                    Thread oThread;
                     if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         //設定傳參數
                         datagrid = dataGridView1;
                         fileName = saveFileDialog1.FileName;
-                        oThread = new Thread(new ThreadStart(ExportData));
-                        oThread.Start();
+                        ExportData();
                     }
                     else
                     {
@@ -798,7 +796,7 @@ namespace UserInterface
             //第0列
             dataGridView1.Rows[0].Selected = true;
             //當前單元格
-            dataGridView1.CurrentCell = dataGridView1.Rows[0].Cells[0];
+            dataGridView1.CurrentCell = dataGridView1.Rows[0].IsNewRow ? null : dataGridView1.Rows[0].Cells[0];
         }
 
         void button19_Click(object sender, EventArgs e)
@@ -814,7 +812,7 @@ namespace UserInterface
             catch
             {
                 dataGridView1.Rows[0].Selected = true;
-                dataGridView1.CurrentCell = dataGridView1.Rows[0].Cells[0];
+                dataGridView1.CurrentCell = dataGridView1.Rows[0].IsNewRow ? null : dataGridView1.Rows[0].Cells[0];
             }
         }
     }

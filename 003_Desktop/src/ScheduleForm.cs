@@ -685,7 +685,7 @@ namespace UserInterface
         {
             while (dataGridView1.Rows.Count - 1 > 0)
             {                
-                dataGridView1.Rows.Remove(dataGridView1.Rows[0]);
+                dataGridView1.DataSource = null;
             }
             LoadData();
         }
@@ -1226,10 +1226,11 @@ namespace UserInterface
                 objConn = new OleDbConnection(conStr);
                 objConn.Open();
                 //進行修改前，先確認該設定時間是否與DB內有重複，若沒有則執行，若有則略過
-                string SQLstring = "Select * from Schedule where [Time]=?";
+                string SQLstring = "Select * from Schedule where [Time]=? and Number<>?";
 
                 OleDbCommand objCommand = new OleDbCommand(SQLstring, objConn);
                 objCommand.Parameters.AddWithValue("@Time", eventTime);
+                objCommand.Parameters.AddWithValue("@Number", Convert.ToInt32(sel_num));
                 OleDbDataReader objdr = objCommand.ExecuteReader();
                 if (objdr.HasRows == false)
                 {

@@ -1544,6 +1544,11 @@ namespace UPSConsoleApplication
                                 }
                                 #endregion
                         }
+                        else if (ConfigData[(MachineIndex - 1), 1] == "JBUS" && Buff != null)
+                        {
+                            if (Buff[1] == 0x03) { MyJBus.ReceiveCheckData(Buff, MemAddress); }
+                            stage = StageName.SendByte;
+                        }
                         #region  Receive null
                         else if (Buff == null)
                         {
@@ -1633,6 +1638,8 @@ namespace UPSConsoleApplication
                             String cellphoneID = AllSettingData[26];
                             if (Convert.ToInt16(buffString.Substring(19, 3)) > 105)
                             {
+                                if (!EventOverLoad)
+                                {
                                 EventOverLoad = true;
                                 MachineName = "Machine1";
                                 MachineData0.AddEventToBank(MachineName, 8);
@@ -1646,6 +1653,7 @@ namespace UPSConsoleApplication
                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
                                     if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
                                     else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                }
                                 }
                             }
                             else
@@ -2899,7 +2907,7 @@ namespace UPSConsoleApplication
                                     Q1SendComand[1] = (byte)(13);
                                     break;
                                 case "S":
-                                    if (GUIServerRequest_SetCommand.Substring(1, 3) == "R")
+                                    if (GUIServerRequest_SetCommand.Length == 8 && GUIServerRequest_SetCommand.Substring(3, 1) == "R")
                                     {
                                         Q1SendComand = new byte[9];
                                         Q1SendComand[0] = (byte)(83);
@@ -3341,6 +3349,7 @@ namespace UPSConsoleApplication
                 OleDbcmd = new System.Data.OleDb.OleDbCommand(sql, OleDbcnn);
                 OleDbdr = OleDbcmd.ExecuteReader();
                 int Count = 0;
+                Array.Clear(ScheduleArray, 0, ScheduleArray.Length);
                 while (OleDbdr.Read())
                 {
                     ScheduleArray[Count, 0] = OleDbdr[0].ToString();

@@ -702,7 +702,7 @@ namespace UserInterface
         {
             dataGridView2.Rows[0].Selected = true;
             //move focus
-            dataGridView2.CurrentCell = dataGridView2.Rows[0].Cells[0];
+            dataGridView2.CurrentCell = dataGridView2.Rows[0].IsNewRow ? null : dataGridView2.Rows[0].Cells[0];
         }
 
         private void button24_Click(object sender, EventArgs e)
@@ -718,7 +718,7 @@ namespace UserInterface
             {
                 dataGridView2.Rows[0].Selected = true;
                 //move focus
-                dataGridView2.CurrentCell = dataGridView2.Rows[0].Cells[0];
+                dataGridView2.CurrentCell = dataGridView2.Rows[0].IsNewRow ? null : dataGridView2.Rows[0].Cells[0];
             }
         }
 
@@ -768,7 +768,6 @@ namespace UserInterface
                         stealthDir = saveFileDialog1.FileName;
                         datagrid = dataGridView2;
                         fileName = stealthDir;
-                        Thread thread = new Thread(new ThreadStart(ExportData));
                         button27.Enabled = false;
                         button25.Enabled = false;
                         button24.Enabled = false;
@@ -777,7 +776,7 @@ namespace UserInterface
                         button30.Enabled = false;
                         button29.Enabled = false;
                         button28.Enabled = false;
-                        thread.Start();
+                        ExportData();
                     }
                     else
                     {
