@@ -1,6 +1,6 @@
 /* LD_PRELOAD shim for the UPS stand-in: a pseudo-terminal has no modem lines, so the modem-control ioctls
  * (DTR/RTS) that Mono's SerialPort sends fail with ENOTTY; this lets them pass as on a real serial port.
- * Build: gcc -shared -fPIC -o /tmp/ttyshim.so stubs/ups/ttyshim.c -ldl */
+ * Build: gcc -shared -fPIC -o bin/ttyshim.so stubs/ups/ttyshim.c -ldl */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <errno.h>
