@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using UserInterface;
@@ -19,21 +18,14 @@ using Xunit;
 public class FormTests : IDisposable
 {
     private readonly TcpListener service = new TcpListener(IPAddress.Loopback, 0);
-    private readonly string dir = Path.Combine(Path.GetTempPath(), "form-tests", Guid.NewGuid().ToString("N"));
+    private readonly string dir = Repo.UiFolder("form-tests", "SMSTo.exe");
     private readonly List<string> messages = new List<string>();
     private readonly System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
     private Form1 main;
     private readonly BlockingCollection<string> received = new BlockingCollection<string>();
 
-    [DllImport("__Internal")]
-    private static extern int mono_runtime_set_main_args(int argc, string[] argv);
-
     public FormTests()
     {
-        Directory.CreateDirectory(Path.Combine(dir, "Language"));
-        foreach (string file in new[] { "Language/11.txt", "Language/12.txt", "Data.sql", "SMSTo.exe" })
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
-        mono_runtime_set_main_args(1, new[] { Path.Combine(dir, "UserInterface.exe") });
         service.Start();
         NetClient.Port = ((IPEndPoint)service.LocalEndpoint).Port;
         // the service's side of the UI link: every line any client sends (earlier tests' clients reconnect here too)
@@ -64,15 +56,6 @@ public class FormTests : IDisposable
         GeneralForm.LanguageInd = 11;
         // Excel's setup registers this key; the forms look for it before exporting
         Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("excel.application");
-        string[] config = Enumerable.Repeat("False,text", 45).ToArray();
-        config[0] = "127.0.0.1";
-        config[1] = "2";
-        config[2] = "UPS-A,Q1,USB,1,2400";
-        config[3] = "UPS-B,Q1,USB,2,2400";
-        config[24] = "http://www.every8d.com/,";
-        config[25] = "user,8D+U4JeoASs=";
-        config[26] = "";
-        File.WriteAllLines(Path.Combine(dir, "config.co"), config);
         // the user: reads and closes each message box, presses Save in the file dialog
         user.Interval = 100;
         user.Tick += delegate

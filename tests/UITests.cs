@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using UserInterface;
@@ -15,30 +14,13 @@ using Xunit;
 public class UITests : IDisposable
 {
     private readonly TcpListener service = new TcpListener(IPAddress.Loopback, 0);
-    private readonly string dir = Path.Combine(Path.GetTempPath(), "ui-tests", Guid.NewGuid().ToString("N"));
-
-    // Application.StartupPath is the folder of the command line's program (here Mono's testhost): point it at a temp program folder
-    [DllImport("__Internal")]
-    private static extern int mono_runtime_set_main_args(int argc, string[] argv);
+    private readonly string dir = Repo.UiFolder("ui-tests");
 
     public UITests()
     {
-        Directory.CreateDirectory(Path.Combine(dir, "Language"));
-        foreach (string file in new[] { "Language/11.txt", "Language/12.txt", "Data.sql" })
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
-        mono_runtime_set_main_args(1, new[] { Path.Combine(dir, "UserInterface.exe") });
         service.Start();
         NetClient.Port = ((IPEndPoint)service.LocalEndpoint).Port;
         GeneralForm.LanguageInd = 11;
-        // config.co in the program's folder: 2 UPSes; SMS lines 24-38 with the form's DES of "secret"
-        string[] config = Enumerable.Repeat("False,text", 45).ToArray();
-        config[0] = "127.0.0.1";
-        config[1] = "2";
-        config[2] = "UPS-A,Q1,USB,1,2400";
-        config[3] = "UPS-B,Q1,USB,2,2400";
-        config[24] = "http://www.every8d.com/,";
-        config[25] = "user,8D+U4JeoASs=";
-        File.WriteAllLines(Path.Combine(dir, "config.co"), config);
     }
 
     public void Dispose()

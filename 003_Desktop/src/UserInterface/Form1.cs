@@ -176,6 +176,8 @@ namespace UserInterface
                 {
                     //輸入電壓, 輸出電壓, 頻率, 溫度, 電池, 負載
                     string q1 = part[2];
+                    //收到資料即為已連線 (UI 晚於連線啟動時沒有 Machine connect)
+                    dataGridView1[1, row].Value = "Machine connect";
                     dataGridView1[2, row].Value = q1.Substring(1, 5);
                     dataGridView1[3, row].Value = q1.Substring(13, 5);
                     dataGridView1[4, row].Value = q1.Substring(23, 4);
