@@ -33,7 +33,7 @@ public class ServiceTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    private static bool Until(Func<bool> done, int seconds)
+    internal static bool Until(Func<bool> done, int seconds)
     {
         DateTime end = DateTime.Now.AddSeconds(seconds);
         for (; DateTime.Now < end; Thread.Sleep(100))
@@ -60,7 +60,7 @@ public class ServiceTests : IDisposable
         Assert.True(Until(() => File.Exists(path), 10));
     }
 
-    private static string Log(string logPath)
+    internal static string Log(string logPath)
     {
         return File.Exists(logPath) ? File.ReadAllText(logPath) : "";
     }
@@ -86,7 +86,7 @@ public class ServiceTests : IDisposable
         return home;
     }
 
-    private static List<string> Column(string home, string sql)
+    internal static List<string> Column(string home, string sql)
     {
         List<string> values = new List<string>();
         if (!File.Exists(Path.Combine(home, "Data.mdb"))) return values;
@@ -105,13 +105,13 @@ public class ServiceTests : IDisposable
         return values;
     }
 
-    private static List<string> Events(string home)
+    internal static List<string> Events(string home)
     {
         return Column(home, "select EventIndex from AllEvent").Select(v => ((int)double.Parse(v)).ToString()).ToList();
     }
 
     // a UI on 127.0.0.1:6001: the lines it gets (without '\n')
-    private class Ui : IDisposable
+    internal class Ui : IDisposable
     {
         public readonly List<string> Lines = new List<string>();
         private TcpClient client;

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 
 namespace SMSTo
 {
@@ -20,7 +21,22 @@ namespace SMSTo
                 + " text=" + args[3] + (args.Length > 5 ? " apiid=" + args[5] : "") + Environment.NewLine;
             //started as "<dir>\\SMSTo.exe" (MONO_IOMAP), Mono's BaseDirectory misses <dir>: take the folder from the path
             string dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location.Replace('\\', Path.DirectorySeparatorChar));
-            File.AppendAllText(Path.Combine(dir, "SMSTo.log"), line);
+            string log = Path.Combine(dir, "SMSTo.log");
+            //the service starts one SMSTo per alert, several at once: append in turn (a lock file, made only if missing)
+            FileStream turn = null;
+            for (int i = 0; turn == null && i < 500; i++)
+            {
+                try
+                {
+                    turn = new FileStream(log + ".lock", FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
+                }
+                catch (IOException)
+                {
+                    Thread.Sleep(10);
+                }
+            }
+            File.AppendAllText(log, line);
+            if (turn != null) turn.Dispose();
             Console.WriteLine("OK");
             return 0;
         }
