@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
 using Xunit;
@@ -25,7 +26,7 @@ public class InstallerTests
     }
 
     [Fact]
-    public void BeforeUninstallRemovesServiceDatabaseFirewallRuleAndRunValue()
+    public void BeforeUninstallClosesUIRemovesServiceDatabaseFirewallRuleAndRunValue()
     {
         string dir = NewDir();
         string log = Path.Combine(dir, "cmd.log");
@@ -34,9 +35,14 @@ public class InstallerTests
         Registry.LocalMachine.OpenSubKey(RunKey, true).SetValue("UPS Utility", dir + "\\UserInterface.exe");
         Environment.SetEnvironmentVariable("CMD_LOG", log);
         Environment.SetEnvironmentVariable("PATH", Repo.Path("stubs/path") + ":" + Environment.GetEnvironmentVariable("PATH"));
+        //the UI started the README's way: a copy of the Mono runtime named UserInterface, as the process is named on Windows
+        File.Copy(Process.GetCurrentProcess().MainModule.FileName, Path.Combine(dir, "UserInterface"));
+        Process ui = Process.Start(new ProcessStartInfo(Path.Combine(dir, "UserInterface"), "UserInterface.exe") { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false });
+        Assert.Contains(Process.GetProcessesByName("UserInterface"), p => p.Id == ui.Id);
 
         installer.Uninstall(null);
 
+        Assert.True(ui.WaitForExit(5000));
         Assert.False(File.Exists(Path.Combine(dir, "Data.mdb")));
         Assert.Null(Registry.LocalMachine.OpenSubKey(RunKey).GetValue("UPS Utility"));
         //the firewall rule goes to a second cmd.exe that the installer doesn't wait for
