@@ -45,11 +45,15 @@ public class InstallerTests
         Assert.True(ui.WaitForExit(5000));
         Assert.False(File.Exists(Path.Combine(dir, "Data.mdb")));
         Assert.Null(Registry.LocalMachine.OpenSubKey(RunKey).GetValue("UPS Utility"));
-        //the firewall rule goes to a second cmd.exe that the installer doesn't wait for
-        for (int i = 0; i < 50 && !File.ReadAllText(log).Contains("netsh"); i++) System.Threading.Thread.Sleep(100);
         string commands = File.ReadAllText(log);
         Assert.Contains("cd \"" + dir + "\"", commands);
         Assert.Contains("installutil -u UPSUtilityService.exe", commands);
         Assert.Contains("netsh advfirewall firewall delete rule name = UPSUtilityService", commands);
+
+        //a Data.mdb that can't be deleted, as when it stays locked: the uninstall gives up on it and goes on
+        Directory.CreateDirectory(Path.Combine(dir, "Data.mdb"));
+        Registry.LocalMachine.OpenSubKey(RunKey, true).SetValue("UPS Utility", dir + "\\UserInterface.exe");
+        Assert.True(System.Threading.Tasks.Task.Run(() => installer.Uninstall(null)).Wait(30000));
+        Assert.Null(Registry.LocalMachine.OpenSubKey(RunKey).GetValue("UPS Utility"));
     }
 }

@@ -54,6 +54,7 @@ namespace InstallClass
 
                         #region 刪除Log         
                         bool retrying = true;
+                        int retryCount = 0;
                         string DBDirectory = SearchPath();
                         while (retrying)
                         {
@@ -65,6 +66,7 @@ namespace InstallClass
                             }
                             catch
                             {
+                                retrying = ++retryCount < 10;
                                 System.Threading.Thread.Sleep(1000);
                             }
                         }
@@ -81,6 +83,8 @@ namespace InstallClass
                         p.Start();
                         p.StandardInput.WriteLine("netsh advfirewall firewall delete rule name = UPSUtilityService");
                         p.StandardInput.WriteLine("exit");
+                        p.StandardOutput.ReadToEnd();
+                        p.Close();
                         #endregion
                         this.RemoveReg();
                         break;
@@ -98,6 +102,7 @@ namespace InstallClass
             RegistryKey rsg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
 
             rsg.SetValue("UPS Utility", directory+ "\\UserInterface.exe");
+            rsg.Close();
 
         }
 
@@ -118,6 +123,7 @@ namespace InstallClass
                         string DLLPath = (string)rsg.GetValue("UPS Utility");
                         int m = DLLPath.LastIndexOf(@"\");
                         Path = DLLPath.Substring(0, m);
+                        rsg.Close();
                     }
                     else
                     {
@@ -125,6 +131,7 @@ namespace InstallClass
                         string DLLPath = (string)rsg.GetValue("UPS Utility");
                         int m = DLLPath.LastIndexOf(@"\");
                         Path = DLLPath.Substring(0, m);
+                        rsg.Close();
                     }
 
 
@@ -135,6 +142,7 @@ namespace InstallClass
                     string DLLPath = (string)rsg.GetValue("UPS Utility");
                     int m = DLLPath.LastIndexOf(@"\");
                     Path = DLLPath.Substring(0, m);
+                    rsg.Close();
                 }
 
                 return Path;
@@ -200,6 +208,7 @@ namespace InstallClass
                 rsg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
                 rsg.DeleteValue("UPS Utility",false);
             }
+            rsg.Close();
 
         }
 
@@ -225,6 +234,7 @@ namespace InstallClass
                 string Service = (string)rsg.GetValue("UPS Utility");
                 int m = Service.LastIndexOf(@"\");
                 DLLPath = Service.Substring(0, m);
+                rsg.Close();
             }
             catch
             {
@@ -232,7 +242,7 @@ namespace InstallClass
             }
             string diskName = DLLPath.Substring(0, 1) + ":";
             p.Start();
-            if (diskName != "c" && diskName != "C")
+            if (diskName != "c:" && diskName != "C:")
             {
                 p.StandardInput.WriteLine(diskName);
             }
@@ -262,6 +272,8 @@ namespace InstallClass
                 {
                     addressWidth = mo["AddressWidth"].ToString();
                 }
+                moc.Dispose();
+                result.Dispose();
                 return addressWidth;
             }
             catch (Exception e)
