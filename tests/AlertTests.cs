@@ -65,11 +65,6 @@ public class AlertTests : IDisposable
         else File.WriteAllText(tty + ".ctl", ctl + "\n");
     }
 
-    private static int Count(string text, string part)
-    {
-        return text.Split('\n').Count(l => l.Contains(part));
-    }
-
     // a copy of the service with MailTo and SMSTo in its own folder, every alert on in config.co, started by mono-service
     private string Service(string name, Action<string[]> edit)
     {
@@ -153,6 +148,19 @@ public class AlertTests : IDisposable
     }
 
     [Fact]
+    public void ScheduleRunsInEachMinuteWhenAPassOverFourUpsTakesLongerThanOne()
+    {
+        Ups(null);
+        Ups("2 on=0\n3 on=0\n4 on=0");
+        string home = Service("a", c => c[1] = "4");
+        Assert.True(Until(() => Events(home).Contains("10"), 20));
+        DateTime now = DateTime.Now;
+        Sql(home, "insert into Schedule (Machine,Repeat,Event,Date,Week,Time,Note,EventCode) values " + string.Join(",", new[] { "T", "TL", "T" }.Select((code, i) =>
+            "('UPS1','Everyday','Test','" + now.ToString("yyyy/MM/dd") + "','" + now.DayOfWeek + "','" + now.AddMinutes(i + 1).ToString("HH:mm") + "','','" + code + "')")));
+        Assert.True(Until(() => Count(Log(tty + ".log"), "@1 T -> ") == 2 && Log(tty + ".log").Contains("@1 TL -> "), 270 - now.Second));
+    }
+
+    [Fact]
     public void PurgeDropsRowsOlderThanTheDaysKeptFromEachUpsTable()
     {
         Ups(null);
@@ -177,5 +185,18 @@ public class AlertTests : IDisposable
         Thread.Sleep(5000);
         Assert.Equal(1, Events(b).Count(e => e == "8"));
         Assert.Equal(1, Count(Log(b + "/SMSTo.log"), "text=Over_load "));
+    }
+
+    [Fact]
+    public void ClientModeLogsARemoteOverloadOfOneOfTwoUpsOnce()
+    {
+        Ups(null);
+        Service("a", c => c[1] = "2");
+        string b = Service("b", c => { c[0] = "127.0.0.2"; c[1] = "2"; });
+        Assert.True(Until(() => Column(b, "select count(*) from Machine1").Any(n => n != "0"), 25));
+        Ups("1 load=110");
+        Assert.True(Until(() => Events(b).Contains("8"), 25));
+        Thread.Sleep(15000);
+        Assert.Equal(1, Events(b).Count(e => e == "8"));
     }
 }

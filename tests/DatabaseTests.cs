@@ -48,6 +48,10 @@ public class DatabaseTests : IDisposable
         AppDomain.CurrentDomain.SetData("DataDirectory", dir);
         UPSDataType ups0 = new UPSDataType(0), ups1 = new UPSDataType(1);
         ups0.ReceiveToData("(218.5 188.0 219.9 023 49.9 2.23 25.0 00000000\r", "Q1");
+        //a part of a reply leaves the reading as it was; a short information reply is read word by word
+        ups0.ReceiveToData("(218.5 188.0 219.9 023\r", "Q1");
+        ups0.ReceiveToInformation("#ACME UPS 1.0\r", "Q1");
+        Assert.Equal("ACME UPS 1.0", ups0.CompanyName + " " + ups0.UPSModel + " " + ups0.UPSVersion);
         ups0.AddToBank();
         ups1.AddToBank();
         ups0.AddEventToBank("Machine1", 10);

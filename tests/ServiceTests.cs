@@ -60,6 +60,11 @@ public class ServiceTests : IDisposable
         Assert.True(Until(() => File.Exists(path), 10));
     }
 
+    internal static int Count(string text, string part)
+    {
+        return text.Split('\n').Count(l => l.Contains(part));
+    }
+
     internal static string Log(string logPath)
     {
         return File.Exists(logPath) ? File.ReadAllText(logPath) : "";
@@ -166,6 +171,10 @@ public class ServiceTests : IDisposable
             Assert.True(ui.Got(l => l == "M1,FData,#230.0 004 24.00 50.0\r", 10));
             ui.Send("TestSoft,T");
             Assert.True(Until(() => Log(tty + ".log").Contains(" T -> (no reply)"), 10));
+            //line noise in a reading: polling goes on
+            File.WriteAllText(tty + ".ctl", "1 noise=1\n");
+            Assert.True(Until(() => Log(tty + ".log").Contains("Q1 -> '(2#"), 10));
+            Assert.True(Until(() => Count(Log(tty + ".log").Substring(Log(tty + ".log").IndexOf("Q1 -> '(2#")), "Q1 -> ") >= 3, 20));
         }
         Assert.True(Until(() => Column(home, "select InputVoltage from Machine0").Count(v => double.Parse(v) > 200) >= 3, 10));
         Assert.Contains("10", Events(home));
@@ -193,13 +202,17 @@ public class ServiceTests : IDisposable
     {
         string tty = Path.Combine(dir, "tty");
         Ups(tty);
-        Service("a", c => c[1] = "2");
+        File.WriteAllText(tty + ".ctl", "1 load=110\n");
+        string home = Service("a", c => c[1] = "2");
         using (Ui ui = new Ui())
         {
             Assert.True(ui.Got(l => l.StartsWith("M1,Q1Data,("), 20));
             Assert.True(ui.Got(l => l.StartsWith("M2,Q1Data,("), 20));
         }
         Assert.Contains("@2 Q1 ->", Log(tty + ".log"));
+        //UPS1 stays overloaded, UPS2 not: one overload event
+        Assert.True(Until(() => Count(Log(tty + ".log"), "@1 Q1 ->") >= 9, 45));
+        Assert.Equal(new[] { "Machine1" }, Column(home, "select MachineName from AllEvent where EventIndex = 8"));
     }
 
     [Fact]

@@ -4,8 +4,9 @@
 #
 #   python3 stubs/ups/ups.py [PATH]    PATH (default /tmp/ttyUPS0) becomes a symlink to the pty slave
 #   python3 stubs/ups/ups.py --usb     PATH /dev/hidraw0 (as root)
-# Set a UPS while it runs: append lines "<addr|all> [flags=b7..b0] [load=%] [on=0|1]" to the control file, e.g.
-#   echo '1 flags=10000000 load=110' >> /tmp/ttyUPS0.ctl    (b7 power fail, b6 battery low, b4 UPS fail, b2 test; on=0: no replies)
+# Set a UPS while it runs: append lines "<addr|all> [flags=b7..b0] [load=%] [on=0|1] [noise=n]" to the control file, e.g.
+#   echo '1 flags=10000000 load=110' >> /tmp/ttyUPS0.ctl    (b7 power fail, b6 battery low, b4 UPS fail, b2 test; on=0: no replies;
+#   noise=n: line noise turns a digit of the next n Q1 replies into '#')
 # The file is emptied at start and re-applied, line by line, each time it changes. Each command received is logged to stdout and the log file.
 # Control and log files: PATH.ctl, PATH.log; for a PATH in /dev: /tmp/<name>.ctl, /tmp/<name>.log.
 import os, random, select, signal, sys, time, tty
@@ -20,6 +21,7 @@ class Ups:
     def __init__(self, addr):
         self.addr, self.flags, self.load, self.on = addr, "00000000", 25, True
         self.beep = 0
+        self.noise = 0
         self.test_until = 0.0      # b2 while testing
         self.off_at = None         # shutdown pending (b1) -> output off at this time
         self.restore_at = None     # output back on at this time (R....)
@@ -54,7 +56,11 @@ class Ups:
         """Megatec commands; returns the reply or None."""
         now = time.time()
         if cmd == "Q1":
-            return self.q1()
+            q = self.q1()
+            if self.noise:
+                self.noise -= 1
+                q = q[:2] + "#" + q[3:]
+            return q
         if cmd == "Q2":
             return "(" + self.bits() + "\r"
         if cmd == "I":
@@ -180,6 +186,8 @@ def apply_ctl():
                     u.load = int(v)
                 elif k == "on":
                     u.on = v == "1"
+                elif k == "noise":
+                    u.noise = int(v)
         log("ctl " + line.strip())
 
 

@@ -298,10 +298,10 @@ namespace DataOBJ
             if (Receive == null) return;
             if (ConnPort == "Q1")
             {
-                if (Receive.Substring(0, 1) == "("
+                if (Receive.Length == 47
+                    && Receive.Substring(0, 1) == "("
                     && Receive.Substring(6, 1) == " "
-                    && Receive.Substring(46, 1) == "\r"
-                    && Receive.Length == 47)
+                    && Receive.Substring(46, 1) == "\r")
                 {
                     Receive = Receive.Substring(1, 46);
                     String[] ResArray = Receive.Split(" ".ToCharArray());
@@ -365,7 +365,8 @@ namespace DataOBJ
                 if (Receive.IndexOf("#") == 0
                     && Receive.IndexOf("\r") != -1)
                 {
-                    if(Receive.Substring(16,1)==" "
+                    if(Receive.Length >= 38
+                        && Receive.Substring(16,1)==" "
                         && Receive.Substring (27,1)==" ")
                      {
                          M_CompanyName = Receive.Substring(1, 15)

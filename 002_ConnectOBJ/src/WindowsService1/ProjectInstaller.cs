@@ -38,8 +38,10 @@ namespace WindowsService1
                 Executer.StartInfo.CreateNoWindow = true;
                 Executer.StartInfo.Verb = "runas";
                 Executer.Start();
-                Executer.StandardInput.WriteLine("netsh advfirewall firewall set rule name = AlphaMon2Service new profile=private,public");
+                Executer.StandardInput.WriteLine("netsh advfirewall firewall set rule name = " + serviceInstaller1.ServiceName + " new profile=private,public");
                 Executer.StandardInput.WriteLine("exit");
+                Executer.StandardOutput.ReadToEnd();
+                Executer.Close();
             }
             catch (Exception ex)
             {

@@ -63,6 +63,7 @@ namespace UPSConsoleApplication
 
         private int DBClearCount = 0;
         private int ScheduleCount = 0;
+        private int ScheduleMinute = -1;
         private string[,] ScheduleArray = new string[20, 8];
         private bool RunSchedule = false;
         private string ScheduleCommand = "";
@@ -79,7 +80,7 @@ namespace UPSConsoleApplication
         private bool EventPowerOff = false;
         private bool[] EventDiscon = new bool[4];
         private bool[] EventCon = new bool[4];
-        private bool EventOverLoad = false;
+        private bool[] EventOverLoad = new bool[4];
         private bool EventBatteryLow = false;
 
         private bool remoteRecive = true;
@@ -207,6 +208,8 @@ namespace UPSConsoleApplication
         private void t1_Tick(object sender, EventArgs s)
         {
             t1.Enabled = false;
+            try
+            {
 
             if (SocketServer.Getsb == "General Setting Change")
             {
@@ -257,10 +260,11 @@ namespace UPSConsoleApplication
             }
 
             #region 讀取排程
-            if (ScheduleCount == 99)
+            if (DateTime.Now.Minute != ScheduleMinute)//每分鐘檢查一次
             {
                 System.GC.Collect();
                 ReadSchedule();
+                ScheduleMinute = DateTime.Now.Minute;
                 CheckSchedule();
                 ScheduleCount = 0;
             }
@@ -428,9 +432,9 @@ namespace UPSConsoleApplication
                                         String cellphoneID = AllSettingData[26];
                                         if (Convert.ToInt16(TmpQ1Data.Substring(19, 3)) > 105)
                                         {
-                                            if (!EventOverLoad)
+                                            if (!EventOverLoad[MachineIndex - 1])
                                             {
-                                                EventOverLoad = true;
+                                                EventOverLoad[MachineIndex - 1] = true;
                                                 if (MachineIndex == 1) { MachineName = "Machine1"; }
                                                 else if (MachineIndex == 2) { MachineName = "Machine2"; }
                                                 else if (MachineIndex == 3) { MachineName = "Machine3"; }
@@ -450,7 +454,7 @@ namespace UPSConsoleApplication
                                         }
                                         else
                                         {
-                                            if (EventOverLoad) { EventOverLoad = false; }
+                                            if (EventOverLoad[MachineIndex - 1]) { EventOverLoad[MachineIndex - 1] = false; }
                                         }
                                         //--------------------
                                         #region ReceiveEvent
@@ -986,9 +990,9 @@ namespace UPSConsoleApplication
                                         String cellphoneID = AllSettingData[26];
                                         if (Convert.ToInt16(TmpQ1Data.Substring(19, 3)) > 105)
                                         {
-                                            if (!EventOverLoad)
+                                            if (!EventOverLoad[GetInt - 1])
                                             {
-                                                EventOverLoad = true;
+                                                EventOverLoad[GetInt - 1] = true;
                                                 string[] tmpinfo1 = AllSettingData[20].Split(',');
                                                 if (tmpinfo1[0] == "True"){
                                                     String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
@@ -1006,7 +1010,7 @@ namespace UPSConsoleApplication
                                         }
                                         else
                                         {
-                                            if (EventOverLoad) { EventOverLoad = false; }
+                                            if (EventOverLoad[GetInt - 1]) { EventOverLoad[GetInt - 1] = false; }
                                         }
                                         //--------------------
 
@@ -1445,7 +1449,7 @@ namespace UPSConsoleApplication
                                     else if ((Buff.Length == 22) && (Buff[0] == 35 && Buff[6] == 32) && Buff[21] == 13)// Get Q1 Rated Data
                                     {
                                         int GetInt = MachineIndex;
-                                        for (int i = 0; i < Buff.Length - 2; i++)
+                                        for (int i = 0; i < Buff.Length - 1; i++)
                                         {
                                             rData3[i] = Buff[i];
                                         }
@@ -1638,9 +1642,9 @@ namespace UPSConsoleApplication
                             String cellphoneID = AllSettingData[26];
                             if (Convert.ToInt16(buffString.Substring(19, 3)) > 105)
                             {
-                                if (!EventOverLoad)
+                                if (!EventOverLoad[0])
                                 {
-                                EventOverLoad = true;
+                                EventOverLoad[0] = true;
                                 MachineName = "Machine1";
                                 MachineData0.AddEventToBank(MachineName, 8);
                                 string[] tmpinfo1 = AllSettingData[20].Split(',');
@@ -1658,7 +1662,7 @@ namespace UPSConsoleApplication
                             }
                             else
                             {
-                                if (EventOverLoad) { EventOverLoad = false; }
+                                if (EventOverLoad[0]) { EventOverLoad[0] = false; }
                             }
 
                             #region ReceiveEvent
@@ -1936,31 +1940,6 @@ namespace UPSConsoleApplication
                                 MultiEventString41.CopyTo(MultiEventString, 0);
                             }
 
-                            if (Convert.ToInt16(buffString.Substring(19, 3)) > 105)
-                            {
-                                if (!EventOverLoad)
-                                {
-                                    EventOverLoad = true;
-                                    string[] tmpinfo1 = AllSettingData[20].Split(',');
-                                    if (tmpinfo1[0] == "True"){
-                                        String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
-                                        SendMail(from, smtp, To, tmpinfo5);
-                                    }
-                                    string[] tmpinfo4 = AllSettingData[36].Split(',');
-                                    if (tmpinfo4[0] == "True")
-                                    {
-                                        String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
-                                    }
-                                    MachineData0.AddEventToBank(MachineName, 8);
-                                }
-                            }
-                            else
-                            {
-                                if (EventOverLoad) { EventOverLoad = false; }
-                            }
-
                             #region ReceiveEvent
                             for (int i = 0; i < 7; i++)
                             {
@@ -2219,6 +2198,31 @@ namespace UPSConsoleApplication
                             else if (StringAll.Substring(0, 2) == "M3") { eventString.CopyTo(MultiEventString31, 0); }
                             else if (StringAll.Substring(0, 2) == "M4") { eventString.CopyTo(MultiEventString41, 0); }
                         }
+                        int OverLoadIndex = Convert.ToInt16(StringAll.Substring(1, 1)) - 1;
+                        if (Convert.ToInt16(buffString.Substring(19, 3)) > 105)
+                        {
+                            if (!EventOverLoad[OverLoadIndex])
+                            {
+                                EventOverLoad[OverLoadIndex] = true;
+                                string[] tmpinfo1 = AllSettingData[20].Split(',');
+                                if (tmpinfo1[0] == "True"){
+                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    SendMail(from, smtp, To, tmpinfo5);
+                                }
+                                string[] tmpinfo4 = AllSettingData[36].Split(',');
+                                if (tmpinfo4[0] == "True")
+                                {
+                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
+                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                }
+                                MachineData0.AddEventToBank(MachineName, 8);
+                            }
+                        }
+                        else
+                        {
+                            if (EventOverLoad[OverLoadIndex]) { EventOverLoad[OverLoadIndex] = false; }
+                        }
                     }
                     if (StringAll.Substring(0, 2) == "M1")
                     {
@@ -2280,7 +2284,11 @@ namespace UPSConsoleApplication
                     LastAddBaseTime = DateTime.Now.Ticks;
                 }
             }
-            t1.Enabled = true;
+            }
+            finally
+            {
+                t1.Enabled = true;
+            }
         }
         #endregion
         /**
@@ -3007,7 +3015,7 @@ namespace UPSConsoleApplication
                                     Q1SendComand[0] = (byte)(81);
                                     break;
                                 case "S":
-                                    if (GUIServerRequest_SetCommand.Substring(1, 3) == "R")
+                                    if (GUIServerRequest_SetCommand.Substring(3, 1) == "R")
                                     {
                                         Q1SendComand = new byte[10];
                                         Q1SendComand[0] = (byte)(83);
@@ -3210,6 +3218,7 @@ namespace UPSConsoleApplication
             p.StartInfo.Arguments = LASTcommand;
             p.StartInfo.UseShellExecute = false;		//關閉shell的使用
             p.Start();									//啟動程式
+            p.Close();
         }
         #endregion
         /**
@@ -3258,6 +3267,7 @@ namespace UPSConsoleApplication
             p.StartInfo.UseShellExecute = false;		//關閉shell的使用
             p.StartInfo.CreateNoWindow = true;
             p.Start();									//啟動程式
+            p.Close();
         }
         #endregion
         /**
@@ -3624,8 +3634,8 @@ namespace UPSConsoleApplication
             }
             finally
             {
-                myAccessConn.Close();
-                myAccessCommand.Dispose();
+                if (myAccessConn != null) myAccessConn.Close();
+                if (myAccessCommand != null) myAccessCommand.Dispose();
             }
         }
         #endregion
