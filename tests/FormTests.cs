@@ -23,6 +23,7 @@ public class FormTests : IDisposable
     private readonly System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
     private Form1 main;
     private readonly BlockingCollection<string> received = new BlockingCollection<string>();
+    private string typed;
 
     public FormTests()
     {
@@ -56,7 +57,7 @@ public class FormTests : IDisposable
         GeneralForm.LanguageInd = 11;
         // Excel's setup registers this key; the forms look for it before exporting
         Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("excel.application");
-        // the user: reads and closes each message box, presses Save in the file dialog
+        // the user: reads and closes each message box, types <typed> (if set) over the file dialog's name and presses Save
         user.Interval = 100;
         user.Tick += delegate
         {
@@ -69,7 +70,11 @@ public class FormTests : IDisposable
                 }
                 Button save = Controls(f).OfType<Button>().FirstOrDefault(b => b.Text == "Save");
                 if (save != null)
+                {
+                    if (typed != null)
+                        Controls(f).OfType<ComboBox>().First(c => c.Text.EndsWith(".xls")).Text = typed;
                     save.PerformClick();
+                }
             }
         };
         user.Start();
@@ -187,6 +192,16 @@ public class FormTests : IDisposable
         Assert.Equal(6, xls.Length);
         Assert.StartsWith("Export completed!", messages.Last());
 
+        // another type of file, then a folder that isn't there: nothing is written, no export is reported, the form stays usable
+        messages.Clear();
+        typed = "20200504DataLog.txt";
+        Click(form, "button16");
+        Assert.True(Get<Button>(form, "button16").Enabled);
+        typed = Path.Combine("nosuch", "20200504DataLog.xls");
+        Click(form, "button16");
+        Assert.DoesNotContain("Export completed", Assert.Single(messages));
+        Assert.True(Get<Button>(form, "button20").Enabled);
+
         Get<ComboBox>(form, "comboBox12").SelectedIndex = 1;
         Click(form, "button20");
         Assert.Equal(new[] { "2020/05/04 09:00:00" }, Column(grid, 0));
@@ -224,11 +239,24 @@ public class FormTests : IDisposable
         Click(form, "button27");
         string[] xls = File.ReadAllLines(Path.Combine(dir, "202005EventLog.xls"));
         Assert.Equal(new[] { "Machine:UPS-A", "Date:2020/05", "Data time\tMachine Name\tEvent", "2020/05/03 10:00:00\tUPS-A\t" + Form1.words[91] }, xls.Select(l => l.TrimEnd('\t')));
+
+        // a folder that isn't there: the form says so and stays usable
+        typed = Path.Combine("nosuch", "202005EventLog.xls");
+        Click(form, "button27");
+        Assert.DoesNotContain("Export completed", messages.Last());
+        Assert.True(Get<Button>(form, "button27").Enabled);
     }
 
     [Fact]
     public void ScheduleAddsEditsAndDeletesEventsAndTellsTheService()
     {
+        // no database to open: the form says so and opens empty
+        File.Move(Path.Combine(dir, "Data.sql"), Path.Combine(dir, "Data.sql.bak"));
+        Schedule empty = Open<Schedule>(2);
+        Assert.Equal(Form1.words[120] + "!", messages.Last());
+        Assert.True(empty.Visible);
+        empty.Close();
+        File.Move(Path.Combine(dir, "Data.sql.bak"), Path.Combine(dir, "Data.sql"));
         Schedule form = Open<Schedule>(2);
         DataGridView grid = Get<DataGridView>(form, "dataGridView1");
         TextBox time = Get<TextBox>(form, "textBox1");
@@ -266,6 +294,24 @@ public class FormTests : IDisposable
         Click(form, "button3");
         Assert.Equal(new[] { "23:30", "22:00", "20:00" }, Column(grid, 6));
         Assert.Equal(new[] { "23:30", "22:00", "20:00" }, Rows("select Time from Schedule"));
+
+        // an hour past 23 is refused by Add and by Edit; a one-time event tomorrow, restarting the same day, may be at an hour already past today
+        add("24:00", "radioButton1");
+        Assert.Equal(Form1.words[124] + " 00:00~23:59", messages.Last());
+        grid.CurrentCell = grid[1, 0];
+        time.Text = "24:00";
+        Click(form, "button2");
+        Assert.Equal(Form1.words[124] + " 00:00~23:59", messages.Last());
+        Get<ComboBox>(form, "comboBox2").SelectedIndex = 0;
+        Get<DateTimePicker>(form, "dateTimePicker1").Value = DateTime.Today.AddDays(1);
+        Get<ComboBox>(form, "comboBox3").SelectedIndex = 0;
+        Get<TextBox>(form, "textBox5").Text = "01:00";
+        time.Text = "00:00";
+        Get<RadioButton>(form, "radioButton5").Checked = true;
+        Click(form, "button2");
+        add("00:10", "radioButton5");
+        Assert.Equal(new[] { "00:00", "22:00", "20:00", "00:10" }, Rows("select Time from Schedule"));
+        Assert.Equal(new[] { "S03R0057", "S03R0047" }, Rows("select EventCode from Schedule where Repeat='NO'"));
         for (int i = 0; i < 6; i++)
             Assert.Equal("Schedule Change", Sent());
     }
@@ -323,5 +369,7 @@ public class FormTests : IDisposable
         Application.DoEvents();
         Assert.True(blue(90, 148));
         Assert.False(blue(152, 1890));
+        // every load closed its connection: SQLite removes the log when the last one closes
+        Assert.False(File.Exists(Path.Combine(dir, "Data.mdb-wal")));
     }
 }

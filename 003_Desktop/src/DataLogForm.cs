@@ -301,7 +301,9 @@ namespace UserInterface
         public void ChangeLanguage(bool changLan)
         {
             //取得視窗的DPI數值
-            float X = CreateGraphics().DpiX;
+            Graphics dpiGraphics = CreateGraphics();
+            float X = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float rat = Convert.ToSingle((X) / 96);
             //use case 轉換語系
             if (GeneralForm.LanguageInd == 11)//英文
@@ -375,7 +377,9 @@ namespace UserInterface
         private void defaultSet()
         {
             //取得視窗的DPI數值
-            float X = CreateGraphics().DpiX;
+            Graphics dpiGraphics = CreateGraphics();
+            float X = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float rat = Convert.ToSingle((X) / 96);
             //use case 轉換語系
             if (GeneralForm.LanguageInd == 11)//英文
@@ -590,6 +594,7 @@ namespace UserInterface
             else
             {
                 flag = true;
+                objRyKey.Close();
             }
             if (flag)
             {
@@ -754,15 +759,15 @@ namespace UserInterface
                     objapplication.Cells.EntireColumn.AutoFit();
                     //儲存excel檔
                     objapplication.Workbooks[1].SaveCopyAs(fileName);
+                    //use case問你需要開啟Excel檔檢查嗎？
+                    System.Windows.Forms.MessageBox.Show(Form1.words[116] + "! \n" + Form1.words[117] + ":" + fileName);
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    System.Windows.Forms.MessageBox.Show(ex.Message, Form1.words[119]);
                 }
                 finally
                 {
-                    //use case問你需要開啟Excel檔檢查嗎？
-                    System.Windows.Forms.MessageBox.Show(Form1.words[116] + "! \n" + Form1.words[117] + ":" + fileName);
                     objapplication.Quit();
                     button20.Enabled = true;
                     button16.Enabled = true;
@@ -772,6 +777,13 @@ namespace UserInterface
 
                 //強制關閉所有釋放閒置空間的物件
                 GC.Collect();
+            }
+            else
+            {
+                button20.Enabled = true;
+                button16.Enabled = true;
+                button18.Enabled = true;
+                button19.Enabled = true;
             }
         }
 

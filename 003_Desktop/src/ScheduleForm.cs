@@ -313,9 +313,9 @@ namespace UserInterface
             }
             finally
             {
-                objConn1.Close();
-                objAdapter1.Dispose();
-                myDataSet1.Dispose();
+                if (objConn1 != null) objConn1.Close();
+                if (objAdapter1 != null) objAdapter1.Dispose();
+                if (myDataSet1 != null) myDataSet1.Dispose();
             }
         }
         private void button1_Click(object sender, EventArgs e) //add event
@@ -341,7 +341,7 @@ namespace UserInterface
                 if (temptime.Length > 1)
                 {
                     //------------避免有問題
-                    if (Convert.ToInt16(temptime[0]) > 23 && Convert.ToInt16(temptime[0]) < 0 && Convert.ToInt16(temptime[1]) > 59 && Convert.ToInt16(temptime[1]) < 0)
+                    if (Convert.ToInt16(temptime[0]) > 23 || Convert.ToInt16(temptime[0]) < 0 || Convert.ToInt16(temptime[1]) > 59 || Convert.ToInt16(temptime[1]) < 0)
                     {
                         textBox1.Text = this.OpenFormTime;
                         MessageBox.Show(Form1.words[124] + " 00:00~23:59");
@@ -493,12 +493,13 @@ namespace UserInterface
                 try
                 {
                     System.DateTime dtm_endtime;
-                    dtm_endtime = System.Convert.ToDateTime(textBox5.Text);
+                    string str_getdate = comboBox2.SelectedIndex == 0 ? dateTimePicker1.Value.ToShortDateString() + " " : "";//單次事件用所選的日期
+                    dtm_endtime = System.Convert.ToDateTime(str_getdate + textBox5.Text);
                     
                     System.DateTime dtm_nowtime = System.DateTime.Now;
                     if (comboBox3.SelectedIndex == 0)
                     {
-                        System.DateTime dtm_starttime = System.Convert.ToDateTime(textBox1.Text);
+                        System.DateTime dtm_starttime = System.Convert.ToDateTime(str_getdate + textBox1.Text);
                         //原本若是同一天的話直接用的這段 Start
                         if (dtm_nowtime > dtm_starttime || dtm_nowtime > dtm_endtime)
                         {
@@ -642,6 +643,7 @@ namespace UserInterface
                     {
                         string conStr2;
                         conStr2 = @"Provider=Microsoft.Jet.OLEDB.4.0 ;Data Source=" + System.Windows.Forms.Application.StartupPath + @"\Data.mdb;";
+                        objConn.Close();
                         objConn = new OleDbConnection(conStr2);
                         objConn.Open();
                         string strCmd = "Insert Into Schedule ([Machine],[Repeat],[Event],[Date],[Week],[Time],[Note],[EventCode])";
@@ -674,6 +676,7 @@ namespace UserInterface
                 }
                 else
                 {
+                    objConn.Close();
                     MessageBox.Show(Form1.words[149]);
                 }
             }
@@ -692,7 +695,7 @@ namespace UserInterface
         private void NextStartSchedule()
         {
             string[,] ReadSchedule; 
-            int RowSize = dataGridView1.RowCount-1;
+            int RowSize = Math.Max(dataGridView1.RowCount-1, 0);
             int ColmSize = dataGridView1.ColumnCount;
             DateTime DtmNow = DateTime.Now;
             DateTime dtmCood;
@@ -740,8 +743,9 @@ namespace UserInterface
                     }
                     else
                     {
-                        //當該次事件與現在時間差值小於等於 0
-                        strName = "null";
+                        //當該次事件與現在時間差值小於等於 0 (且還沒找到下一個事件)
+                        if (dtmtemp.Year == 1)
+                            strName = "null";
                     }
                 }
                 //如果為每天的話須判斷是否超過
@@ -921,7 +925,7 @@ namespace UserInterface
                 if (temptime.Length > 1)
                 {
                     //------------避免有問題
-                    if (Convert.ToInt16(temptime[0]) > 23 && Convert.ToInt16(temptime[0]) < 0 && Convert.ToInt16(temptime[1]) > 59 && Convert.ToInt16(temptime[1]) < 0)
+                    if (Convert.ToInt16(temptime[0]) > 23 || Convert.ToInt16(temptime[0]) < 0 || Convert.ToInt16(temptime[1]) > 59 || Convert.ToInt16(temptime[1]) < 0)
                     {
                         textBox1.Text = this.OpenFormTime;
                         MessageBox.Show(Form1.words[124] + " 00:00~23:59");
@@ -932,7 +936,7 @@ namespace UserInterface
                     if (comboBox2.SelectedIndex == 0)
                     {
                         System.DateTime dtm_nowtime = System.DateTime.Now;
-                        System.DateTime dtm_getdatetime = System.Convert.ToDateTime(textBox1.Text);
+                        System.DateTime dtm_getdatetime = System.Convert.ToDateTime(dateTimePicker1.Value.ToShortDateString() + " " + textBox1.Text);
                         if (dtm_nowtime > dtm_getdatetime)
                         {
                             MessageBox.Show(Form1.words[170] + ":" + System.Convert.ToString(dtm_getdatetime) + " " + Form1.words[171] + "!");
@@ -1073,12 +1077,13 @@ namespace UserInterface
                 try
                 {
                     System.DateTime dtm_endtime;
-                    dtm_endtime = System.Convert.ToDateTime(textBox5.Text);
+                    string str_getdate = comboBox2.SelectedIndex == 0 ? dateTimePicker1.Value.ToShortDateString() + " " : "";//單次事件用所選的日期
+                    dtm_endtime = System.Convert.ToDateTime(str_getdate + textBox5.Text);
 
                     System.DateTime dtm_nowtime = System.DateTime.Now;
                     if (comboBox3.SelectedIndex == 0)
                     {
-                        System.DateTime dtm_starttime = System.Convert.ToDateTime(textBox1.Text).Add(sectime);
+                        System.DateTime dtm_starttime = System.Convert.ToDateTime(str_getdate + textBox1.Text).Add(sectime);
                         //原本若是同一天的話直接用的這段 Start
                         if (dtm_nowtime > dtm_starttime || dtm_nowtime > dtm_endtime)
                         {
@@ -1238,6 +1243,7 @@ namespace UserInterface
                     {
                         string conStr2;
                         conStr2 = @"Provider=Microsoft.Jet.OLEDB.4.0 ;Data Source=" + System.Windows.Forms.Application.StartupPath + @"\Data.mdb;";
+                        objConn.Close();
                         objConn = new OleDbConnection(conStr2);
                         objConn.Open();
                         string strCmd = "Update Schedule SET [Machine]=?,[Repeat]=?,[Event]=?,[Date]=?";
@@ -1271,6 +1277,7 @@ namespace UserInterface
                 }
                 else
                 {
+                    objConn.Close();
                     MessageBox.Show(Form1.words[149]);
                 }
             }
@@ -1316,9 +1323,9 @@ namespace UserInterface
             finally
             {
 
-                objConn.Close();
-                objAdapter.Dispose();
-                myDataSet.Dispose();
+                if (objConn != null) objConn.Close();
+                if (objAdapter != null) objAdapter.Dispose();
+                if (myDataSet != null) myDataSet.Dispose();
                 dataAddRefresh();
 
             }

@@ -360,7 +360,9 @@ namespace UserInterface
 
         private void Position()
         {
-            float Xdpi = this.CreateGraphics().DpiX;
+            Graphics dpiGraphics = this.CreateGraphics();
+            float Xdpi = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float screenScale = Convert.ToSingle(Xdpi / 96d);
             this.Height = (int)(Convert.ToInt16(530 * screenScale));
             groupBox5.Height = (int)(Convert.ToInt16(327 * screenScale));
@@ -684,7 +686,9 @@ namespace UserInterface
             textBox21.Location = new Point(textBox21.Location.X, checkBox28.Location.Y - 2);
             textBox31.Location = new Point(textBox31.Location.X, checkBox31.Location.Y - 2);
 
-            float Xdpi = this.CreateGraphics().DpiX;
+            Graphics dpiGraphics = this.CreateGraphics();
+            float Xdpi = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float screenScale = Convert.ToSingle(Xdpi / 96d);
             int btnOffset = Convert.ToInt16((ClientSize.Height - (groupBox5.Height + groupBox5.Location.Y) - button3.Height) / 2 * screenScale);
 

@@ -25,7 +25,9 @@ namespace UserInterface
         public void ChangeLanguage(bool changLan)
         {
 
-            float dpiXs = this.CreateGraphics().DpiX;
+            System.Drawing.Graphics dpiGraphics = this.CreateGraphics();
+            float dpiXs = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
 
             float ratioX = Convert.ToSingle((dpiXs / 96f));
 
@@ -173,7 +175,9 @@ namespace UserInterface
         {
 
 
-            float dpiXs = this.CreateGraphics().DpiX;
+            System.Drawing.Graphics dpiGraphics = this.CreateGraphics();
+            float dpiXs = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
 
             float ratioX = Convert.ToSingle((dpiXs / 96f));
 
@@ -746,6 +750,7 @@ namespace UserInterface
             else
             {
                 ExcelInstall = true;
+                regKey.Close();
             }
             if (ExcelInstall == true)
             {
@@ -886,11 +891,14 @@ namespace UserInterface
                         }
                         excel.Cells.EntireColumn.AutoFit();//自動調整欄位寬度 
                         excel.Workbooks[1].SaveCopyAs(fileName);
+                        MessageBox.Show(Form1.words[116]+"! \n"+ Form1.words[117]+":"+fileName);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
                     }
                     finally
                     {
-                        MessageBox.Show(Form1.words[116]+"! \n"+ Form1.words[117]+":"+fileName);
-
                         excel.Quit();
 
                         button27.Enabled = true;
@@ -905,6 +913,17 @@ namespace UserInterface
                     //收集剩餘的記憶體
                     GC.Collect();
                 }
+            }
+            else
+            {
+                button27.Enabled = true;
+                button25.Enabled = true;
+                button24.Enabled = true;
+                button23.Enabled = true;
+
+                button30.Enabled = true;
+                button29.Enabled = true;
+                button28.Enabled = true;
             }
 
         }

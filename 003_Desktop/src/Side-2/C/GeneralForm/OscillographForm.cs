@@ -74,11 +74,14 @@ namespace UserInterface
                 button32.Text = Form1.words[121];
                 label93.Text = Form1.words[122] + ":";
                 label55.Text = Form1.words[123] + ":";
+                int DataNameIndex = comboBox22.SelectedIndex;
+                comboBox22.Items.Clear();
                 comboBox22.Items.Add(Form1.words[66]);
                 comboBox22.Items.Add(Form1.words[49]);
                 comboBox22.Items.Add(Form1.words[50]);
                 comboBox22.Items.Add(Form1.words[51]);
                 comboBox22.Items.Add(Form1.words[53]);
+                comboBox22.SelectedIndex = DataNameIndex;
                 label1.Text = Form1.words[49];
                 label2.Text = Form1.words[50];
                 label3.Text = Form1.words[51];
@@ -209,9 +212,9 @@ namespace UserInterface
                 RangeOneDay = false;
             }
 
+            OleDbConnection myConnection = null;
             try
             {
-                OleDbConnection myConnection = null;
                 OleDbDataAdapter myOleDbDataAdapter = null;
                 DataSet myDataSet = null;
                 String connStr = "Provider=Microsoft.Jet.OLEDB.4.0 ;Data Source=" + Application.StartupPath + @"\Data.mdb;Jet OLEDB:Database Password=";
@@ -259,6 +262,10 @@ namespace UserInterface
                 this.Close();
                 System.Windows.Forms.MessageBox.Show(Form1.words[120] + "!");
             }
+            finally
+            {
+                if (myConnection != null) myConnection.Close();
+            }
         }
 
         private void paint(Boolean RangeOneDay, double[,] DBArray, DateTime[] dt, int DataNameIndex)
@@ -267,6 +274,7 @@ namespace UserInterface
             Bitmap surface = new Bitmap(pictureBox1.Width, pictureBox1.Height);
             Graphics g = Graphics.FromImage(surface);
             Pen whitepen = new Pen(Color.LightGray, 1);      
+            Font axisFont = new System.Drawing.Font("Times New Roman", 10);
 
             if (RangeOneDay == true)
             {
@@ -276,7 +284,7 @@ namespace UserInterface
                 for (int i = 1; i < 7; i++)
                 {
                     g.DrawLine(whitepen, 90, 5 + 50 * i, 1890, 5 + 50 * i);
-                    g.DrawString(Convert.ToString(50 * (6 - i)), (new System.Drawing.Font("Times New Roman", 10)), (new SolidBrush(System.Drawing.Color.Black)), 60, 47 + 50 * (i - 1));
+                    g.DrawString(Convert.ToString(50 * (6 - i)), axisFont, Brushes.Black, 60, 47 + 50 * (i - 1));
                 }
                 g.DrawLine(whitepen, 90, 5, 1890, 5);
 
@@ -284,10 +292,10 @@ namespace UserInterface
                 for (int i = 0; i < 24; i++)
                 {
                     g.DrawLine(whitepen, 90 + longer * i, 5, 90 + longer * i, 305);
-                    g.DrawString(Convert.ToString(i), (new System.Drawing.Font("Times New Roman", 10)), (new SolidBrush(System.Drawing.Color.Black)), 85 + longer * i, 310);
+                    g.DrawString(Convert.ToString(i), axisFont, Brushes.Black, 85 + longer * i, 310);
                 }
                 g.DrawLine(whitepen, 90 + longer * 24, 5, 90 + longer * 24, 305);
-                g.DrawString("(Hour)", (new System.Drawing.Font("Times New Roman", 10)), (new SolidBrush(System.Drawing.Color.Black)), 950, 330);
+                g.DrawString("(Hour)", axisFont, Brushes.Black, 950, 330);
             }
             else
             {
@@ -297,7 +305,7 @@ namespace UserInterface
                 for (int i = 1; i < 7; i++)
                 {
                     g.DrawLine(whitepen, 90, 5 + 50 * i, 1890, 5 + 50 * i);
-                    g.DrawString(Convert.ToString(50 * (6 - i)), (new System.Drawing.Font("Times New Roman", 10)), (new SolidBrush(System.Drawing.Color.Black)), 60, 47 + 50 * (i - 1));
+                    g.DrawString(Convert.ToString(50 * (6 - i)), axisFont, Brushes.Black, 60, 47 + 50 * (i - 1));
                 }
                 g.DrawLine(whitepen, 90, 5, 1890, 5);
 
@@ -305,10 +313,10 @@ namespace UserInterface
                 for (int i = 0; i < 60; i++)
                 {
                     g.DrawLine(whitepen, 90 + 30 * i, 5, 90 + 30 * i, 305);
-                    g.DrawString(Convert.ToString(i), (new System.Drawing.Font("Times New Roman", 10)), (new SolidBrush(System.Drawing.Color.RosyBrown)), 85 + 30 * i, 310);
+                    g.DrawString(Convert.ToString(i), axisFont, Brushes.RosyBrown, 85 + 30 * i, 310);
                 }
                 g.DrawLine(whitepen, 90 + longer * 12, 5, 90 + longer * 12, 305);
-                g.DrawString("(Min.)", (new System.Drawing.Font("Times New Roman", 10)), (new SolidBrush(System.Drawing.Color.Black)), 950, 330);
+                g.DrawString("(Min.)", axisFont, Brushes.Black, 950, 330);
             }
 
             if (dt.Length > 1)
@@ -376,21 +384,25 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
 
                                 Bluepen = new Pen(Color.Red, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
 
                                 Bluepen = new Pen(Color.Green, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
 
                                 Bluepen = new Pen(Color.Purple, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 1)
@@ -401,6 +413,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 2)
@@ -411,6 +424,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 3)
@@ -421,6 +435,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else
@@ -431,6 +446,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                     }
@@ -494,21 +510,25 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
 
                                 Bluepen = new Pen(Color.Red, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
 
                                 Bluepen = new Pen(Color.Green, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
 
                                 Bluepen = new Pen(Color.Purple, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 1)
@@ -519,6 +539,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 2)
@@ -529,6 +550,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 3)
@@ -539,6 +561,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                         else
@@ -549,6 +572,7 @@ namespace UserInterface
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
                                 g.DrawLine(Bluepen, point1, point2);
+                                Bluepen.Dispose();
                             }
                         }
                     }
@@ -561,12 +585,19 @@ namespace UserInterface
                 label5.ForeColor = System.Drawing.Color.Red;
             }
 
+            ClearLegend();
             if (DataNameIndex == 0) { ChooseLegend(1); }
             else if (DataNameIndex == 1) { ChooseLegend(2); }
             else if (DataNameIndex == 2) { ChooseLegend(3); }
             else if (DataNameIndex == 3) { ChooseLegend(4); }
             else if (DataNameIndex == 4) { ChooseLegend(5); }
+            Image oldSurface = pictureBox1.Image;
             pictureBox1.Image = surface;
+            if (oldSurface != null) oldSurface.Dispose();
+            g.Dispose();
+            myBrush1.Dispose();
+            whitepen.Dispose();
+            axisFont.Dispose();
         }
 
         private void dtToTotalSeconds(DateTime[] tempdt, Boolean RangeOneDay)
@@ -622,15 +653,20 @@ namespace UserInterface
         {
             label1.Visible = true;
             pictureBox2.Visible = true;
-            float dpiX = CreateGraphics().DpiX;
+            Graphics dpiGraphics = CreateGraphics();
+            float dpiX = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float PW = Convert.ToSingle((dpiX / 96.0));
             label1.Text = Form1.words[49];
             Bitmap surface1 = new Bitmap(this.pictureBox2.Width, this.pictureBox2.Height);
             Pen BluePen = new Pen(Color.Blue, 3);
             Graphics g1 = Graphics.FromImage(surface1);
 
+            BluePen.Dispose();
             BluePen = new Pen(Color.Blue, 3);
             g1.DrawLine(BluePen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
+            BluePen.Dispose();
+            g1.Dispose();
 
             pictureBox2.Image = surface1;
         }
@@ -639,15 +675,20 @@ namespace UserInterface
         {
             label2.Visible = true;
             pictureBox3.Visible = true;
-            float dpiX = CreateGraphics().DpiX;
+            Graphics dpiGraphics = CreateGraphics();
+            float dpiX = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float PW = Convert.ToSingle((dpiX / 96.0));
             label2.Text = Form1.words[50];
             Bitmap surface2 = new Bitmap(this.pictureBox3.Width, this.pictureBox3.Height);
             Pen RedPen = new Pen(Color.Red, 3);
             Graphics g2 = Graphics.FromImage(surface2);
 
+            RedPen.Dispose();
             RedPen = new Pen(Color.Red, 3);
             g2.DrawLine(RedPen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
+            RedPen.Dispose();
+            g2.Dispose();
 
             pictureBox3.Image = surface2;
         }
@@ -656,15 +697,20 @@ namespace UserInterface
         {
             label3.Visible = true;
             pictureBox4.Visible = true;
-            float dpiX = CreateGraphics().DpiX;
+            Graphics dpiGraphics = CreateGraphics();
+            float dpiX = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float PW = Convert.ToSingle((dpiX / 96.0));
             label3.Text = Form1.words[51];
             Bitmap surface3 = new Bitmap(this.pictureBox4.Width, this.pictureBox4.Height);
             Pen GreenPen = new Pen(Color.Green, 3);
             Graphics g3 = Graphics.FromImage(surface3);
 
+            GreenPen.Dispose();
             GreenPen = new Pen(Color.Green, 3);
             g3.DrawLine(GreenPen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
+            GreenPen.Dispose();
+            g3.Dispose();
 
             pictureBox4.Image = surface3;
         }
@@ -673,15 +719,20 @@ namespace UserInterface
         {
             label4.Visible = true;
             pictureBox5.Visible = true;
-            float dpiX = CreateGraphics().DpiX;
+            Graphics dpiGraphics = CreateGraphics();
+            float dpiX = dpiGraphics.DpiX;
+            dpiGraphics.Dispose();
             float PW = Convert.ToSingle((dpiX / 96.0));
             label4.Text = Form1.words[53];
             Bitmap surface4 = new Bitmap(this.pictureBox5.Width, this.pictureBox5.Height);
             Pen PurplePen = new Pen(Color.Purple, 3);
             Graphics g4 = Graphics.FromImage(surface4);
 
+            PurplePen.Dispose();
             PurplePen = new Pen(Color.Purple, 3);
             g4.DrawLine(PurplePen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
+            PurplePen.Dispose();
+            g4.Dispose();
 
             pictureBox5.Image = surface4;
         }
