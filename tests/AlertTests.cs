@@ -39,7 +39,10 @@ public class AlertTests : IDisposable
             Process.Start("kill", p.Id.ToString()).WaitForExit();
             if (!p.WaitForExit(5000)) p.Kill();
         }
-        Directory.Delete(dir, true);
+        // the SMSTo.exe copies that the service started may still be writing SMSTo.log
+        for (int i = 0; Directory.Exists(dir); i++)
+            try { Directory.Delete(dir, true); }
+            catch (IOException) when (i < 20) { Thread.Sleep(500); }
     }
 
     private StringBuilder Start(string file, string args, string cwd, Dictionary<string, string> env)
