@@ -62,7 +62,6 @@ namespace UPSConsoleApplication
         private int ErrorCount = 0;
 
         private int DBClearCount = 0;
-        private int ScheduleCount = 0;
         private int ScheduleMinute = -1;
         private string[,] ScheduleArray = new string[20, 8];
         private bool RunSchedule = false;
@@ -266,9 +265,7 @@ namespace UPSConsoleApplication
                 ReadSchedule();
                 ScheduleMinute = DateTime.Now.Minute;
                 CheckSchedule();
-                ScheduleCount = 0;
             }
-            ScheduleCount++;
             #endregion
 
             bool MutiMode = false;
