@@ -268,15 +268,15 @@ namespace UPSConsoleApplication
             }
             #endregion
 
-            bool MutiMode = false;
+            bool SingleMode = false;
             if (AllSettingData[1] == "1")//判斷是單機輸出還是多機輸出
             {
 
-                MutiMode = true;
+                SingleMode = true;
             }
             else
             {
-                MutiMode = false;
+                SingleMode = false;
             }
 
             #region 主要狀態
@@ -288,7 +288,7 @@ namespace UPSConsoleApplication
                     case StageName.TestCon:
                         #region Test Connect...
 
-                        if (ConnOBJ.TestConnect(ConfigData[(MachineIndex - 1), 1] + "," + ConfigData[(MachineIndex - 1), 3], MutiMode))
+                        if (ConnOBJ.TestConnect(ConfigData[(MachineIndex - 1), 1] + "," + ConfigData[(MachineIndex - 1), 3], SingleMode))
                         {
                             ErrorCount = 0;
                             stage = StageName.SendByte;
@@ -378,8 +378,8 @@ namespace UPSConsoleApplication
                         #endregion
                         if (ConfigData[(MachineIndex - 1), 1] == "Q1" && Buff != null)
                         {
-                                #region MultiMode
-                                if (MutiMode == true)
+                                #region SingleMode
+                                if (SingleMode == true)
                                 {
                                     if ((Buff.Length == 47) && (Buff[0] == 40) && (Buff[6] == 32) && (Buff[46] == 13))
                                     {
@@ -912,7 +912,7 @@ namespace UPSConsoleApplication
                                     }
                                 }
                                     #endregion
-                                #region SingleMode
+                                #region MultiMode
                                 else
                                 {
                                     String CommandNumber = "";
@@ -1625,7 +1625,7 @@ namespace UPSConsoleApplication
                     String buffString = StringAll.Substring(10, 46) + '\r';
                     String TmpMul="";
                     TmpMul = StringAll.Substring(3, 2);
-                    if (MutiMode)//Mutil Mode
+                    if (SingleMode)//Single Mode
                     {
                         if (StringAll.Substring(0, 2) == "M1")
                         {
@@ -1891,7 +1891,7 @@ namespace UPSConsoleApplication
 
                         }
                     }
-                    else//Single Mode
+                    else//Multi Mode
                     {
                         byte[] MultiEventString = new byte[8];
                         byte[] eventString = new byte[8];
