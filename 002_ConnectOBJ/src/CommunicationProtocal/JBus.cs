@@ -117,8 +117,8 @@ namespace CommunicationProtocal
         {
             byte[] Data = new byte[checkmsg.Length-2];
 
-            Lsb = (int)checkmsg[checkmsg.Length - 2];
-            Hsb = (int)checkmsg[checkmsg.Length - 1];
+            Lsb = checkmsg[checkmsg.Length - 2];
+            Hsb = checkmsg[checkmsg.Length - 1];
 
             for (int i = 0; i < checkmsg.Length - 2; i++)
                 Data[i] = checkmsg[i];
@@ -133,20 +133,20 @@ namespace CommunicationProtocal
         private float WordToInt(byte[] receivemsg, long point)
         {
             int state = 0;
-            int lsb = (int)receivemsg[point + 1];
-            int hsb = (int)receivemsg[point];
-            state = (int)hsb * 256 + lsb;
+            int lsb = receivemsg[point + 1];
+            int hsb = receivemsg[point];
+            state = hsb * 256 + lsb;
             return state;
         }
 
         private long WordToLong(byte[] receivemsg, long point)
         {
             long state = 0;
-            int lsb = (int)receivemsg[point + 3];
-            int lsb2 = (int)receivemsg[point + 2];
-            int hsb2 = (int)receivemsg[point + 1];
-            int hsb = (int)receivemsg[point];
-            state = (long)lsb * 256 * 256 * 256 + (long)lsb2 * 256 * 256 + (int)hsb2 * 256 + (int)hsb;
+            int lsb = receivemsg[point + 3];
+            int lsb2 = receivemsg[point + 2];
+            int hsb2 = receivemsg[point + 1];
+            int hsb = receivemsg[point];
+            state = (long)lsb * 256 * 256 * 256 + (long)lsb2 * 256 * 256 + hsb2 * 256 + hsb;
             return state;
         }
 

@@ -130,7 +130,7 @@ namespace DataOBJ
                 if (TcOrTF)
                     return M_Temperature;
                 else
-                    return ((float)1.8*M_Temperature + 32f);
+                    return (1.8f*M_Temperature + 32f);
             }
             set {
                 M_Temperature = value;

@@ -151,14 +151,14 @@ namespace UPSConsoleApplication
                 USBCLASS oUSBCLASS = new USBCLASS(0, 1);
                 oUSBCLASS.DisConnectEventHappen += new DisConnectEvent(DisConnect);
                 oUSBCLASS.ConnectEventHappen += new ConnectEvent(HaveConnect);
-                ConnOBJ = (DeviceClass)oUSBCLASS;
+                ConnOBJ = oUSBCLASS;
             }
             else
             {
                 RS232 oRS232 = new RS232(ConfigData[(MachineIndex - 1), 2], Convert.ToInt16(ConfigData[(MachineIndex - 1), 4]));
                 oRS232.DisConnectEventHappen += new DisConnectEvent(DisConnect);
                 oRS232.ConnectEventHappen += new ConnectEvent(HaveConnect);
-                ConnOBJ = (DeviceClass)oRS232;
+                ConnOBJ = oRS232;
             }
         }
         /**
@@ -2450,22 +2450,22 @@ namespace UPSConsoleApplication
                             {
                                 case 1:
                                     Q1SendComand = new byte[3];
-                                    Q1SendComand[0] = (byte)(81);
-                                    Q1SendComand[1] = (byte)(49);//0x31
-                                    Q1SendComand[2] = (byte)(13);
+                                    Q1SendComand[0] = 81;
+                                    Q1SendComand[1] = 49;//0x31
+                                    Q1SendComand[2] = 13;
                                     if (TmpCount >= 3) { TmpCount = 0; States1 = 2; }
                                     TmpCount++;
                                     break;
                                 case 2:
                                     Q1SendComand = new byte[2];
-                                    Q1SendComand[0] = (byte)(73);
-                                    Q1SendComand[1] = (byte)(13);
+                                    Q1SendComand[0] = 73;
+                                    Q1SendComand[1] = 13;
                                     States1 = 3;
                                     break;
                                 case 3:
                                     Q1SendComand = new byte[2];
-                                    Q1SendComand[0] = (byte)(70);
-                                    Q1SendComand[1] = (byte)(13);
+                                    Q1SendComand[0] = 70;
+                                    Q1SendComand[1] = 13;
                                     TmpCount = 1;
                                     States1 = 1;
                                     break;
@@ -2481,7 +2481,7 @@ namespace UPSConsoleApplication
                                         if (GUIServerRequest_SetCommand == "T")
                                         {
                                             Q1SendComand = new byte[2];
-                                            Q1SendComand[0] = (byte)(84);
+                                            Q1SendComand[0] = 84;
                                             Q1SendComand[1] = 13;
                                         }
                                         else
@@ -2489,24 +2489,24 @@ namespace UPSConsoleApplication
                                             if (GUIServerRequest_SetCommand.Substring(1, 1) == "L")
                                             {
                                                 Q1SendComand = new byte[3];
-                                                Q1SendComand[0] = (byte)(84);
-                                                Q1SendComand[1] = (byte)(76);
+                                                Q1SendComand[0] = 84;
+                                                Q1SendComand[1] = 76;
                                                 Q1SendComand[2] = 13;
                                             }
                                             else
                                             {
                                                 Q1SendComand = new byte[4];
-                                                Q1SendComand[0] = (byte)(84);
+                                                Q1SendComand[0] = 84;
                                                 Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                                 Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
-                                                Q1SendComand[3] = (byte)13;
+                                                Q1SendComand[3] = 13;
                                             }
                                         }
                                         break;
                                     case "Q":
                                         Q1SendComand = new byte[2];
-                                        Q1SendComand[0] = (byte)(81);
-                                        Q1SendComand[1] = (byte)(13);
+                                        Q1SendComand[0] = 81;
+                                        Q1SendComand[1] = 13;
                                         break;
                                     case "S":
                                         if (GUIServerRequest_SetCommand.Length == 8)
@@ -2514,10 +2514,10 @@ namespace UPSConsoleApplication
                                             if (GUIServerRequest_SetCommand.Substring(3, 1) == "R")
                                             {
                                                 Q1SendComand = new byte[9];
-                                                Q1SendComand[0] = (byte)(83);
+                                                Q1SendComand[0] = 83;
                                                 Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                                 Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
-                                                Q1SendComand[3] = (byte)(82);
+                                                Q1SendComand[3] = 82;
                                                 Q1SendComand[4] = Convert.ToByte(GUIServerRequest_SetCommand[4]);
                                                 Q1SendComand[5] = Convert.ToByte(GUIServerRequest_SetCommand[5]);
                                                 Q1SendComand[6] = Convert.ToByte(GUIServerRequest_SetCommand[6]);
@@ -2528,7 +2528,7 @@ namespace UPSConsoleApplication
                                         else
                                         {
                                             Q1SendComand = new byte[4];
-                                            Q1SendComand[0] = (byte)(83);
+                                            Q1SendComand[0] = 83;
                                             Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                             Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
                                             Q1SendComand[3] = 13;
@@ -2538,19 +2538,19 @@ namespace UPSConsoleApplication
                                         if (GUIServerRequest_SetCommand.Substring(1, 1) == "f")
                                         {
                                             Q1SendComand = new byte[3];
-                                            Q1SendComand[0] = (byte)(82);
+                                            Q1SendComand[0] = 82;
                                             Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                             Q1SendComand[2] = 13;
                                         }
                                         else
                                         {
                                             Q1SendComand = new byte[6];
-                                            Q1SendComand[0] = (byte)(82);
+                                            Q1SendComand[0] = 82;
                                             Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                             Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
                                             Q1SendComand[3] = Convert.ToByte(GUIServerRequest_SetCommand[3]);
                                             Q1SendComand[4] = Convert.ToByte(GUIServerRequest_SetCommand[4]);
-                                            Q1SendComand[5] = (byte)13;
+                                            Q1SendComand[5] = 13;
                                         }
                                         break;
                                     case "C":
@@ -2559,16 +2559,16 @@ namespace UPSConsoleApplication
                                             if (GUIServerRequest_SetCommand.Substring(1, 1) == "T")
                                             {
                                                 Q1SendComand = new byte[3];
-                                                Q1SendComand[0] = (byte)(67);
-                                                Q1SendComand[1] = (byte)(84);
-                                                Q1SendComand[2] = (byte)(13);
+                                                Q1SendComand[0] = 67;
+                                                Q1SendComand[1] = 84;
+                                                Q1SendComand[2] = 13;
                                             }
                                         }
                                         else
                                         {
                                             Q1SendComand = new byte[2];
-                                            Q1SendComand[0] = (byte)(67);
-                                            Q1SendComand[1] = (byte)(13);
+                                            Q1SendComand[0] = 67;
+                                            Q1SendComand[1] = 13;
                                         }
                                         break;
                                 }
@@ -2601,29 +2601,29 @@ namespace UPSConsoleApplication
                             {
                                 case 1:
                                     Q1SendComand = new byte[4];
-                                    Q1SendComand[0] = (byte)(81);
-                                    Q1SendComand[1] = (byte)(49);
+                                    Q1SendComand[0] = 81;
+                                    Q1SendComand[1] = 49;
                                     Q1SendComand[2] = mucNo;
-                                    Q1SendComand[3] = (byte)(13);
+                                    Q1SendComand[3] = 13;
                                     break;
                                 case 2:
                                     Q1SendComand = new byte[4];
-                                    Q1SendComand[0] = (byte)(81);
-                                    Q1SendComand[1] = (byte)(50);
+                                    Q1SendComand[0] = 81;
+                                    Q1SendComand[1] = 50;
                                     Q1SendComand[2] = mucNo;
-                                    Q1SendComand[3] = (byte)(13);
+                                    Q1SendComand[3] = 13;
                                     break;
                                 case 3:
                                     Q1SendComand = new byte[3];
-                                    Q1SendComand[0] = (byte)(73);
+                                    Q1SendComand[0] = 73;
                                     Q1SendComand[1] = mucNo;
-                                    Q1SendComand[2] = (byte)(13);
+                                    Q1SendComand[2] = 13;
                                     break;
                                 case 4:
                                     Q1SendComand = new byte[3];
-                                    Q1SendComand[0] = (byte)(70);
+                                    Q1SendComand[0] = 70;
                                     Q1SendComand[1] = mucNo;
-                                    Q1SendComand[2] = (byte)(13);
+                                    Q1SendComand[2] = 13;
                                     break;
                             }
                         }
@@ -2645,15 +2645,15 @@ namespace UPSConsoleApplication
                                             if (mucNo == 0)
                                             {
                                                 Q1SendComand = new byte[2];
-                                                Q1SendComand[0] = (byte)(84);
+                                                Q1SendComand[0] = 84;
                                                 Q1SendComand[1] = 13;
                                             }
                                             else
                                             {
                                                 Q1SendComand = new byte[3];
-                                                Q1SendComand[0] = (byte)(84);
+                                                Q1SendComand[0] = 84;
                                                 Q1SendComand[1] = mucNo;
-                                                Q1SendComand[2] = (byte)13;
+                                                Q1SendComand[2] = 13;
                                             }
                                         }
                                         else
@@ -2663,35 +2663,35 @@ namespace UPSConsoleApplication
                                                 if (mucNo == 0)
                                                 {
                                                     Q1SendComand = new byte[3];
-                                                    Q1SendComand[0] = (byte)(84);
-                                                    Q1SendComand[1] = (byte)(76);
-                                                    Q1SendComand[2] = (byte)13;
+                                                    Q1SendComand[0] = 84;
+                                                    Q1SendComand[1] = 76;
+                                                    Q1SendComand[2] = 13;
                                                 }
                                                 else
                                                 {
                                                     Q1SendComand = new byte[4];
-                                                    Q1SendComand[0] = (byte)(84);
-                                                    Q1SendComand[1] = (byte)(76);
+                                                    Q1SendComand[0] = 84;
+                                                    Q1SendComand[1] = 76;
                                                     Q1SendComand[2] = mucNo;
-                                                    Q1SendComand[3] = (byte)13;
+                                                    Q1SendComand[3] = 13;
                                                 }
                                             }
                                             else
                                             {
                                                 Q1SendComand = new byte[5];
-                                                Q1SendComand[0] = (byte)(84);
+                                                Q1SendComand[0] = 84;
                                                 Q1SendComand[1] = Convert.ToByte(TmpS[0][1]);
                                                 Q1SendComand[2] = Convert.ToByte(TmpS[0][2]);
                                                 Q1SendComand[3] = mucNo;
-                                                Q1SendComand[4] = (byte)13;
+                                                Q1SendComand[4] = 13;
                                             }
                                         }
                                         break;
                                     case "Q":
                                         Q1SendComand = new byte[3];
-                                        Q1SendComand[0] = (byte)(81);
+                                        Q1SendComand[0] = 81;
                                         Q1SendComand[1] = mucNo;
-                                        Q1SendComand[2] = (byte)(13);
+                                        Q1SendComand[2] = 13;
                                         break;
                                     case "S":
                                         if (TmpS[0].Length == 8)
@@ -2699,16 +2699,16 @@ namespace UPSConsoleApplication
                                             if (TmpS[0].Substring(3, 1) == "R")
                                             {
                                                 Q1SendComand = new byte[10];
-                                                Q1SendComand[0] = (byte)(83);
+                                                Q1SendComand[0] = 83;
                                                 Q1SendComand[1] = Convert.ToByte(TmpS[0][1]);
                                                 Q1SendComand[2] = Convert.ToByte(TmpS[0][2]);
-                                                Q1SendComand[3] = (byte)(82);
+                                                Q1SendComand[3] = 82;
                                                 Q1SendComand[4] = Convert.ToByte(TmpS[0][4]);
                                                 Q1SendComand[5] = Convert.ToByte(TmpS[0][5]);
                                                 Q1SendComand[6] = Convert.ToByte(TmpS[0][6]);
                                                 Q1SendComand[7] = Convert.ToByte(TmpS[0][7]);
                                                 Q1SendComand[8] = mucNo;
-                                                Q1SendComand[9] = (byte)13;
+                                                Q1SendComand[9] = 13;
                                             }
                                         }
                                         else
@@ -2716,19 +2716,19 @@ namespace UPSConsoleApplication
                                             if (mucNo == 0)
                                             {
                                                 Q1SendComand = new byte[4];
-                                                Q1SendComand[0] = (byte)(83);
+                                                Q1SendComand[0] = 83;
                                                 Q1SendComand[1] = Convert.ToByte(TmpS[0][1]);
                                                 Q1SendComand[2] = Convert.ToByte(TmpS[0][2]);
-                                                Q1SendComand[3] = (byte)13;
+                                                Q1SendComand[3] = 13;
                                             }
                                             else
                                             {
                                                 Q1SendComand = new byte[5];
-                                                Q1SendComand[0] = (byte)(83);
+                                                Q1SendComand[0] = 83;
                                                 Q1SendComand[1] = Convert.ToByte(TmpS[0][1]);
                                                 Q1SendComand[2] = Convert.ToByte(TmpS[0][2]);
                                                 Q1SendComand[3] = mucNo;
-                                                Q1SendComand[4] = (byte)13;
+                                                Q1SendComand[4] = 13;
                                             }
                                         }
                                         break;
@@ -2736,21 +2736,21 @@ namespace UPSConsoleApplication
                                         if (TmpS[0].Substring(1, 1) == "f")
                                         {
                                             Q1SendComand = new byte[4];
-                                            Q1SendComand[0] = (byte)(82);
+                                            Q1SendComand[0] = 82;
                                             Q1SendComand[1] = Convert.ToByte(TmpS[0][1]);
                                             Q1SendComand[2] = mucNo;
-                                            Q1SendComand[3] = (byte)13;
+                                            Q1SendComand[3] = 13;
                                         }
                                         else
                                         {
                                             Q1SendComand = new byte[7];
-                                            Q1SendComand[0] = (byte)(82);
+                                            Q1SendComand[0] = 82;
                                             Q1SendComand[1] = Convert.ToByte(TmpS[0][1]);
                                             Q1SendComand[2] = Convert.ToByte(TmpS[0][2]);
                                             Q1SendComand[3] = Convert.ToByte(TmpS[0][3]);
                                             Q1SendComand[4] = Convert.ToByte(TmpS[0][4]);
                                             Q1SendComand[5] = mucNo;
-                                            Q1SendComand[6] = (byte)13;
+                                            Q1SendComand[6] = 13;
                                         }
                                         break;
                                     case "C":
@@ -2761,17 +2761,17 @@ namespace UPSConsoleApplication
                                                 if (mucNo == 0)
                                                 {
                                                     Q1SendComand = new byte[3];
-                                                    Q1SendComand[0] = (byte)(67);
-                                                    Q1SendComand[1] = (byte)(84);
-                                                    Q1SendComand[2] = (byte)(13);
+                                                    Q1SendComand[0] = 67;
+                                                    Q1SendComand[1] = 84;
+                                                    Q1SendComand[2] = 13;
                                                 }
                                                 else
                                                 {
                                                     Q1SendComand = new byte[4];
-                                                    Q1SendComand[0] = (byte)(67);
-                                                    Q1SendComand[1] = (byte)(84);
+                                                    Q1SendComand[0] = 67;
+                                                    Q1SendComand[1] = 84;
                                                     Q1SendComand[2] = mucNo;
-                                                    Q1SendComand[3] = (byte)(13);
+                                                    Q1SendComand[3] = 13;
                                                 }
                                             }
                                         }
@@ -2782,15 +2782,15 @@ namespace UPSConsoleApplication
                                                 if (mucNo == 0)
                                                 {
                                                     Q1SendComand = new byte[2];
-                                                    Q1SendComand[0] = (byte)(67);
-                                                    Q1SendComand[1] = (byte)(13);
+                                                    Q1SendComand[0] = 67;
+                                                    Q1SendComand[1] = 13;
                                                 }
                                                 else
                                                 {
                                                     Q1SendComand = new byte[3];
-                                                    Q1SendComand[0] = (byte)(67);
+                                                    Q1SendComand[0] = 67;
                                                     Q1SendComand[1] = mucNo;
-                                                    Q1SendComand[2] = (byte)(13);
+                                                    Q1SendComand[2] = 13;
                                                 }
                                             }
                                         }
@@ -2884,7 +2884,7 @@ namespace UPSConsoleApplication
                                     if (GUIServerRequest_SetCommand == "T")
                                     {
                                         Q1SendComand = new byte[2];
-                                        Q1SendComand[0] = (byte)(84);
+                                        Q1SendComand[0] = 84;
                                         Q1SendComand[1] = 13;
                                     }
                                     else
@@ -2892,33 +2892,33 @@ namespace UPSConsoleApplication
                                         if (GUIServerRequest_SetCommand.Substring(1, 1) == "L")
                                         {
                                             Q1SendComand = new byte[3];
-                                            Q1SendComand[0] = (byte)(84);
-                                            Q1SendComand[1] = (byte)(76);
+                                            Q1SendComand[0] = 84;
+                                            Q1SendComand[1] = 76;
                                             Q1SendComand[2] = 13;
                                         }
                                         else
                                         {
                                             Q1SendComand = new byte[4];
-                                            Q1SendComand[0] = (byte)(84);
+                                            Q1SendComand[0] = 84;
                                             Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                             Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
-                                            Q1SendComand[3] = (byte)13;
+                                            Q1SendComand[3] = 13;
                                         }
                                     }
                                     break;
                                 case "Q":
                                     Q1SendComand = new byte[2];
-                                    Q1SendComand[0] = (byte)(81);
-                                    Q1SendComand[1] = (byte)(13);
+                                    Q1SendComand[0] = 81;
+                                    Q1SendComand[1] = 13;
                                     break;
                                 case "S":
                                     if (GUIServerRequest_SetCommand.Length == 8 && GUIServerRequest_SetCommand.Substring(3, 1) == "R")
                                     {
                                         Q1SendComand = new byte[9];
-                                        Q1SendComand[0] = (byte)(83);
+                                        Q1SendComand[0] = 83;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                         Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
-                                        Q1SendComand[3] = (byte)(82);
+                                        Q1SendComand[3] = 82;
                                         Q1SendComand[4] = Convert.ToByte(GUIServerRequest_SetCommand[4]);
                                         Q1SendComand[5] = Convert.ToByte(GUIServerRequest_SetCommand[5]);
                                         Q1SendComand[6] = Convert.ToByte(GUIServerRequest_SetCommand[6]);
@@ -2928,7 +2928,7 @@ namespace UPSConsoleApplication
                                     else
                                     {
                                         Q1SendComand = new byte[4];
-                                        Q1SendComand[0] = (byte)(83);
+                                        Q1SendComand[0] = 83;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                         Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
                                         Q1SendComand[3] = 13;
@@ -2938,14 +2938,14 @@ namespace UPSConsoleApplication
                                     if (GUIServerRequest_SetCommand.Substring(1, 1) == "f")
                                     {
                                         Q1SendComand = new byte[3];
-                                        Q1SendComand[0] = (byte)(82);
+                                        Q1SendComand[0] = 82;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                         Q1SendComand[2] = 13;
                                     }
                                     else
                                     {
                                         Q1SendComand = new byte[6];
-                                        Q1SendComand[0] = (byte)(82);
+                                        Q1SendComand[0] = 82;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                         Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
                                         Q1SendComand[3] = Convert.ToByte(GUIServerRequest_SetCommand[3]);
@@ -2957,15 +2957,15 @@ namespace UPSConsoleApplication
                                     if (GUIServerRequest_SetCommand.Substring(1, 1) == "T")
                                     {
                                         Q1SendComand = new byte[3];
-                                        Q1SendComand[0] = (byte)(67);
-                                        Q1SendComand[1] = (byte)(84);
-                                        Q1SendComand[2] = (byte)(13);
+                                        Q1SendComand[0] = 67;
+                                        Q1SendComand[1] = 84;
+                                        Q1SendComand[2] = 13;
                                     }
                                     else
                                     {
                                         Q1SendComand = new byte[2];
-                                        Q1SendComand[0] = (byte)(67);
-                                        Q1SendComand[1] = (byte)(13);
+                                        Q1SendComand[0] = 67;
+                                        Q1SendComand[1] = 13;
                                     }
                                     break;
                             }
@@ -2988,20 +2988,20 @@ namespace UPSConsoleApplication
                                     if (GUIServerRequest_SetCommand == "T")
                                     {
                                         Q1SendComand = new byte[3];
-                                        Q1SendComand[0] = (byte)(84);
+                                        Q1SendComand[0] = 84;
                                     }
                                     else
                                     {
                                         if (GUIServerRequest_SetCommand.Substring(1, 1) == "L")
                                         {
                                             Q1SendComand = new byte[4];
-                                            Q1SendComand[0] = (byte)(84);
-                                            Q1SendComand[1] = (byte)(76);
+                                            Q1SendComand[0] = 84;
+                                            Q1SendComand[1] = 76;
                                         }
                                         else
                                         {
                                             Q1SendComand = new byte[5];
-                                            Q1SendComand[0] = (byte)(84);
+                                            Q1SendComand[0] = 84;
                                             Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                             Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
                                         }
@@ -3009,16 +3009,16 @@ namespace UPSConsoleApplication
                                     break;
                                 case "Q":
                                     Q1SendComand = new byte[3];
-                                    Q1SendComand[0] = (byte)(81);
+                                    Q1SendComand[0] = 81;
                                     break;
                                 case "S":
                                     if (GUIServerRequest_SetCommand.Substring(3, 1) == "R")
                                     {
                                         Q1SendComand = new byte[10];
-                                        Q1SendComand[0] = (byte)(83);
+                                        Q1SendComand[0] = 83;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                         Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
-                                        Q1SendComand[3] = (byte)(82);
+                                        Q1SendComand[3] = 82;
                                         Q1SendComand[4] = Convert.ToByte(GUIServerRequest_SetCommand[4]);
                                         Q1SendComand[5] = Convert.ToByte(GUIServerRequest_SetCommand[5]);
                                         Q1SendComand[6] = Convert.ToByte(GUIServerRequest_SetCommand[6]);
@@ -3027,7 +3027,7 @@ namespace UPSConsoleApplication
                                     else
                                     {
                                         Q1SendComand = new byte[5];
-                                        Q1SendComand[0] = (byte)(83);
+                                        Q1SendComand[0] = 83;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                         Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
                                     }
@@ -3036,13 +3036,13 @@ namespace UPSConsoleApplication
                                     if (GUIServerRequest_SetCommand.Substring(1, 1) == "f")
                                     {
                                         Q1SendComand = new byte[4];
-                                        Q1SendComand[0] = (byte)(82);
+                                        Q1SendComand[0] = 82;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                     }
                                     else
                                     {
                                         Q1SendComand = new byte[7];
-                                        Q1SendComand[0] = (byte)(82);
+                                        Q1SendComand[0] = 82;
                                         Q1SendComand[1] = Convert.ToByte(GUIServerRequest_SetCommand[1]);
                                         Q1SendComand[2] = Convert.ToByte(GUIServerRequest_SetCommand[2]);
                                         Q1SendComand[3] = Convert.ToByte(GUIServerRequest_SetCommand[3]);
@@ -3053,18 +3053,18 @@ namespace UPSConsoleApplication
                                     if (GUIServerRequest_SetCommand.Substring(1, 1) == "T")
                                     {
                                         Q1SendComand = new byte[4];
-                                        Q1SendComand[0] = (byte)(67);
-                                        Q1SendComand[1] = (byte)(84);
+                                        Q1SendComand[0] = 67;
+                                        Q1SendComand[1] = 84;
                                     }
                                     else
                                     {
                                         Q1SendComand = new byte[3];
-                                        Q1SendComand[0] = (byte)(67);
+                                        Q1SendComand[0] = 67;
                                     }
                                     break;
                             }
                             Q1SendComand[Q1SendComand.Length - 2] = mucNo;
-                            Q1SendComand[Q1SendComand.Length - 1] = (byte)13;
+                            Q1SendComand[Q1SendComand.Length - 1] = 13;
                         }
                     }
                     break;
@@ -3554,7 +3554,7 @@ namespace UPSConsoleApplication
                     USBCLASS oUSBCLASS = new USBCLASS(0, 1);
                     oUSBCLASS.DisConnectEventHappen += new DisConnectEvent(DisConnect);
                     oUSBCLASS.ConnectEventHappen += new ConnectEvent(HaveConnect);
-                    ConnOBJ = (DeviceClass)oUSBCLASS;
+                    ConnOBJ = oUSBCLASS;
                 }
                 else
                 {
@@ -3562,7 +3562,7 @@ namespace UPSConsoleApplication
                     RS232 oRS232 = new RS232(ConfigData[MachineIndex - 1, 2], Convert.ToInt16(ConfigData[(MachineIndex - 1), 4]));
                     oRS232.DisConnectEventHappen += new DisConnectEvent(DisConnect);
                     oRS232.ConnectEventHappen += new ConnectEvent(HaveConnect);
-                    ConnOBJ = (DeviceClass)oRS232;
+                    ConnOBJ = oRS232;
                 }
                 if (RemoteClientThread != null) { if (RemoteClientThread.IsAlive) { RemoteClientThread.Abort(); } }
                 if (RemoteServerThread != null) { if (RemoteServerThread.IsAlive) { RemoteServerThread.Abort(); } }

@@ -304,7 +304,7 @@ namespace UserInterface
             Graphics dpiGraphics = CreateGraphics();
             float X = dpiGraphics.DpiX;
             dpiGraphics.Dispose();
-            float rat = Convert.ToSingle((X) / 96);
+            float rat = X / 96;
             //use case 轉換語系
             if (GeneralForm.LanguageInd == 11)//英文
             {
@@ -312,8 +312,8 @@ namespace UserInterface
                 label54.Font = new Font("Arial", 9, FontStyle.Regular);
                 button20.Font = new Font("Arial", 9, FontStyle.Regular);
                 label3.Font = new Font("Arial", 9, FontStyle.Regular);
-                label3.Height = (int)Convert.ToInt16(40 * rat);
-                label3.Location = new System.Drawing.Point((int)Convert.ToInt16(6 * rat), (int)Convert.ToInt16(36 * rat));
+                label3.Height = Convert.ToInt16(40 * rat);
+                label3.Location = new System.Drawing.Point(Convert.ToInt16(6 * rat), Convert.ToInt16(36 * rat));
                 label3.TextAlign = ContentAlignment.MiddleRight;
                 button16.Font = new Font("Arial", 9, FontStyle.Regular);
                 button18.Font = new Font("Arial", 9, FontStyle.Regular);
@@ -327,8 +327,8 @@ namespace UserInterface
                 label54.Font = new Font("新細明體", 12, FontStyle.Regular);
                 button20.Font = new Font("新細明體", 12, FontStyle.Regular);
                 label3.Font = new Font("新細明體", 12, FontStyle.Regular);
-                label3.Height = (int)Convert.ToInt16(23 * rat);
-                label3.Location = new System.Drawing.Point((int)Convert.ToInt16(6 * rat), (int)Convert.ToInt16(44 * rat));
+                label3.Height = Convert.ToInt16(23 * rat);
+                label3.Location = new System.Drawing.Point(Convert.ToInt16(6 * rat), Convert.ToInt16(44 * rat));
                 label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
                 button16.Font = new Font("新細明體", 12, FontStyle.Regular);
                 button18.Font = new Font("新細明體", 12, FontStyle.Regular);
@@ -342,8 +342,8 @@ namespace UserInterface
                 label54.Font = new Font("新細明體", 9, FontStyle.Regular);
                 button20.Font = new Font("新細明體", 9, FontStyle.Regular);
                 label3.Font = new Font("新細明體", 9, FontStyle.Regular);
-                label3.Height = (int)Convert.ToInt16(23 * rat);
-                label3.Location = new System.Drawing.Point((int)Convert.ToInt16(6 * rat), (int)Convert.ToInt16(44 * rat));
+                label3.Height = Convert.ToInt16(23 * rat);
+                label3.Location = new System.Drawing.Point(Convert.ToInt16(6 * rat), Convert.ToInt16(44 * rat));
                 label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
                 button16.Font = new Font("新細明體", 9, FontStyle.Regular);
                 button18.Font = new Font("新細明體", 9, FontStyle.Regular);
@@ -380,7 +380,7 @@ namespace UserInterface
             Graphics dpiGraphics = CreateGraphics();
             float X = dpiGraphics.DpiX;
             dpiGraphics.Dispose();
-            float rat = Convert.ToSingle((X) / 96);
+            float rat = X / 96;
             //use case 轉換語系
             if (GeneralForm.LanguageInd == 11)//英文
             {
@@ -388,8 +388,8 @@ namespace UserInterface
                 label54.Font = new Font("Arial", 9, FontStyle.Regular);
                 button20.Font = new Font("Arial", 9, FontStyle.Regular);
                 label3.Font = new Font("Arial", 9, FontStyle.Regular);
-                label3.Height = (int)Convert.ToInt16(40 * rat);
-                label3.Location = new System.Drawing.Point((int)Convert.ToInt16(6 * rat), (int)Convert.ToInt16(36 * rat));
+                label3.Height = Convert.ToInt16(40 * rat);
+                label3.Location = new System.Drawing.Point(Convert.ToInt16(6 * rat), Convert.ToInt16(36 * rat));
                 label3.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                 button16.Font = new Font("Arial", 9, FontStyle.Regular);
                 button18.Font = new Font("Arial", 9, FontStyle.Regular);
@@ -402,8 +402,8 @@ namespace UserInterface
                 label54.Font = new Font("新細明體", 12, FontStyle.Regular);
                 button20.Font = new Font("新細明體", 12, FontStyle.Regular);
                 label3.Font = new Font("新細明體", 12, FontStyle.Regular);
-                label3.Height = (int)Convert.ToInt16(23 * rat);
-                label3.Location = new System.Drawing.Point((int)Convert.ToInt16(6 * rat), (int)Convert.ToInt16(44 * rat));
+                label3.Height = Convert.ToInt16(23 * rat);
+                label3.Location = new System.Drawing.Point(Convert.ToInt16(6 * rat), Convert.ToInt16(44 * rat));
                 label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
                 button16.Font = new Font("新細明體", 12, FontStyle.Regular);
                 button18.Font = new Font("新細明體", 12, FontStyle.Regular);
@@ -416,8 +416,8 @@ namespace UserInterface
                 label54.Font = new Font("新細明體", 9, FontStyle.Regular);
                 button20.Font = new Font("新細明體", 9, FontStyle.Regular);
                 label3.Font = new Font("新細明體", 9, FontStyle.Regular);
-                label3.Height = (int)Convert.ToInt16(23 * rat);
-                label3.Location = new System.Drawing.Point((int)Convert.ToInt16(6 * rat), (int)Convert.ToInt16(44 * rat));
+                label3.Height = Convert.ToInt16(23 * rat);
+                label3.Location = new System.Drawing.Point(Convert.ToInt16(6 * rat), Convert.ToInt16(44 * rat));
                 label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
                 button16.Font = new Font("新細明體", 9, FontStyle.Regular);
                 button18.Font = new Font("新細明體", 9, FontStyle.Regular);

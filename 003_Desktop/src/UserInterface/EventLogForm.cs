@@ -29,7 +29,7 @@ namespace UserInterface
             float dpiXs = dpiGraphics.DpiX;
             dpiGraphics.Dispose();
 
-            float ratioX = Convert.ToSingle((dpiXs / 96f));
+            float ratioX = dpiXs / 96f;
 
 
             if (GeneralForm.LanguageInd == 11)
@@ -179,7 +179,7 @@ namespace UserInterface
             float dpiXs = dpiGraphics.DpiX;
             dpiGraphics.Dispose();
 
-            float ratioX = Convert.ToSingle((dpiXs / 96f));
+            float ratioX = dpiXs / 96f;
 
             if (GeneralForm.LanguageInd == 11)
             {

@@ -364,10 +364,10 @@ namespace UserInterface
             float Xdpi = dpiGraphics.DpiX;
             dpiGraphics.Dispose();
             float screenScale = Convert.ToSingle(Xdpi / 96d);
-            this.Height = (int)(Convert.ToInt16(530 * screenScale));
-            groupBox5.Height = (int)(Convert.ToInt16(327 * screenScale));
-            button2.Top = (int)(Convert.ToInt16((this.Height - 68) * screenScale));
-            button3.Top = (int)(Convert.ToInt16((this.Height - 68) * screenScale));
+            this.Height = Convert.ToInt16(530 * screenScale);
+            groupBox5.Height = Convert.ToInt16(327 * screenScale);
+            button2.Top = Convert.ToInt16((this.Height - 68) * screenScale);
+            button3.Top = Convert.ToInt16((this.Height - 68) * screenScale);
         }
 
         private void comboBox13_SelectedIndexChanged(object sender, EventArgs e)
