@@ -249,7 +249,7 @@ namespace InstallClass
             p.StandardInput.WriteLine("cd \"" + DLLPath.Replace("\"", "") + "\"");
             p.StandardInput.WriteLine("installutil -u UPSUtilityService.exe");
             p.StandardInput.WriteLine("exit");
-            string outStr = p.StandardOutput.ReadToEnd();
+            p.StandardOutput.ReadToEnd();
             p.Close();
 
         }

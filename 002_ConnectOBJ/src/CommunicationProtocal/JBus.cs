@@ -77,10 +77,8 @@ namespace CommunicationProtocal
         public void ReceiveCheckData(byte[] checkmsg,long address)
         {
             long string_Address=0;
-            int string_Size;
 
-            bool blnIsCorrectCRC = CheckData(checkmsg);
-            if (!blnIsCorrectCRC) return;
+            if (!CheckData(checkmsg)) return;
             if (checkmsg[1] == 0x03)
             {
                 if (address >= 32 && address < 32 + 319)
@@ -88,7 +86,6 @@ namespace CommunicationProtocal
                     string_Address = address - 32;
                 }
             }
-            string_Size = checkmsg[2];
 
             for (int i = 0; i < checkmsg[2]; i++)
                 JBusMem [i+string_Address]  =checkmsg[i+3];
@@ -107,9 +104,7 @@ namespace CommunicationProtocal
 
         public bool ReceiveCheckWriteData(byte[] checkmsg)
         {
-            bool blnIsCorrectCRC = CheckData(checkmsg);
-            if(blnIsCorrectCRC) return true;
-            return false;
+            return CheckData(checkmsg);
         }
 
 
@@ -125,29 +120,24 @@ namespace CommunicationProtocal
 
             ExactCRC = Hsb * 256L + Lsb;
             CalCRC(Data);
-            bool blnIsCorrect = (ExactCRC == Calcrc);
-            return blnIsCorrect;
+            return ExactCRC == Calcrc;
             
         }
 
         private float WordToInt(byte[] receivemsg, long point)
         {
-            int state = 0;
             int lsb = receivemsg[point + 1];
             int hsb = receivemsg[point];
-            state = hsb * 256 + lsb;
-            return state;
+            return hsb * 256 + lsb;
         }
 
         private long WordToLong(byte[] receivemsg, long point)
         {
-            long state = 0;
             int lsb = receivemsg[point + 3];
             int lsb2 = receivemsg[point + 2];
             int hsb2 = receivemsg[point + 1];
             int hsb = receivemsg[point];
-            state = (long)lsb * 256 * 256 * 256 + (long)lsb2 * 256 * 256 + hsb2 * 256 + hsb;
-            return state;
+            return (long)lsb * 256 * 256 * 256 + (long)lsb2 * 256 * 256 + hsb2 * 256 + hsb;
         }
 
         public void ClearData()

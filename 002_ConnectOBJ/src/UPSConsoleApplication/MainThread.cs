@@ -941,7 +941,6 @@ namespace UPSConsoleApplication
                                         {
                                             newEventString[i] = rData[38 + i];
                                         }
-                                        int GetInt = MachineIndex;
                                         
                                         if (MachineIndex == 1) { MachineName = "Machine1"; }
                                         else if (MachineIndex == 2) { MachineName = "Machine2"; }
@@ -949,27 +948,27 @@ namespace UPSConsoleApplication
                                         else if (MachineIndex == 4) { MachineName = "Machine4"; }
                                         StringAll = System.Text.Encoding.ASCII.GetString(rData);
 
-                                        TmpQ1Data = Q1MultiNoiseCheck(StringAll, GetInt);//--2012/05/11雜訊排除
+                                        TmpQ1Data = Q1MultiNoiseCheck(StringAll, MachineIndex);//--2012/05/11雜訊排除
 
-                                        if (GetInt == 1)
+                                        if (MachineIndex == 1)
                                         {
                                             MachineData0.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M1,Q1Data," + TmpQ1Data;
                                             MyMachindData = ConfigData[0, 0];
                                         }
-                                        else if (GetInt == 2)
+                                        else if (MachineIndex == 2)
                                         {
                                             MachineData1.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M2,Q1Data," + TmpQ1Data;
                                             MyMachindData = ConfigData[1, 0];
                                         }
-                                        else if (GetInt == 3)
+                                        else if (MachineIndex == 3)
                                         {
                                             MachineData2.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M3,Q1Data," + TmpQ1Data;
                                             MyMachindData = ConfigData[2, 0];
                                         }
-                                        else if (GetInt == 4)
+                                        else if (MachineIndex == 4)
                                         {
                                             MachineData3.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M4,Q1Data," + TmpQ1Data;
@@ -987,9 +986,9 @@ namespace UPSConsoleApplication
                                         String cellphoneID = AllSettingData[26];
                                         if (Convert.ToInt16(TmpQ1Data.Substring(19, 3)) > 105)
                                         {
-                                            if (!EventOverLoad[GetInt - 1])
+                                            if (!EventOverLoad[MachineIndex - 1])
                                             {
-                                                EventOverLoad[GetInt - 1] = true;
+                                                EventOverLoad[MachineIndex - 1] = true;
                                                 string[] tmpinfo1 = AllSettingData[20].Split(',');
                                                 if (tmpinfo1[0] == "True"){
                                                     String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
@@ -1007,29 +1006,29 @@ namespace UPSConsoleApplication
                                         }
                                         else
                                         {
-                                            if (EventOverLoad[GetInt - 1]) { EventOverLoad[GetInt - 1] = false; }
+                                            if (EventOverLoad[MachineIndex - 1]) { EventOverLoad[MachineIndex - 1] = false; }
                                         }
                                         //--------------------
 
                                         #region ReceiveEvent
-                                        if ((GetInt == 1 && MultiEventString11[0] == 0) || (GetInt == 2 && MultiEventString21[0] == 0) || (GetInt == 3 && MultiEventString31[0] == 0) || (GetInt == 4 && MultiEventString41[0] == 0))//這代表第一次接收
+                                        if ((MachineIndex == 1 && MultiEventString11[0] == 0) || (MachineIndex == 2 && MultiEventString21[0] == 0) || (MachineIndex == 3 && MultiEventString31[0] == 0) || (MachineIndex == 4 && MultiEventString41[0] == 0))//這代表第一次接收
                                         {
-                                            if (GetInt == 1)
+                                            if (MachineIndex == 1)
                                             {
                                                 newEventString.CopyTo(MultiEventString11, 0);
                                                 MultiEventString11.CopyTo(MultiEventString, 0);
                                             }
-                                            else if (GetInt == 2)
+                                            else if (MachineIndex == 2)
                                             {
                                                 newEventString.CopyTo(MultiEventString21, 0);
                                                 MultiEventString21.CopyTo(MultiEventString, 0);
                                             }
-                                            else if (GetInt == 3)
+                                            else if (MachineIndex == 3)
                                             {
                                                 newEventString.CopyTo(MultiEventString31, 0);
                                                 MultiEventString31.CopyTo(MultiEventString, 0);
                                             }
-                                            else if (GetInt == 4)
+                                            else if (MachineIndex == 4)
                                             {
                                                 newEventString.CopyTo(MultiEventString41, 0);
                                                 MultiEventString41.CopyTo(MultiEventString, 0);
@@ -1054,8 +1053,8 @@ namespace UPSConsoleApplication
                                                     if (UPSStop != "0")
                                                     {
                                                         int tmpNum = Convert.ToInt32(UPSStop);
-                                                        UPSShutdown(tmpNum, GetInt.ToString(), false);
-                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + GetInt.ToString() + "&";
+                                                        UPSShutdown(tmpNum, MachineIndex.ToString(), false);
+                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + MachineIndex.ToString() + "&";
                                                     }
                                                 }
                                                 if (ShutDownData[1] == "T")
@@ -1100,8 +1099,8 @@ namespace UPSConsoleApplication
                                                     if (UPSStop != "0")
                                                     {
                                                         int tmpNum = Convert.ToInt32(UPSStop);
-                                                        UPSShutdown(tmpNum, GetInt.ToString(), false);
-                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + GetInt.ToString() + "&";
+                                                        UPSShutdown(tmpNum, MachineIndex.ToString(), false);
+                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + MachineIndex.ToString() + "&";
                                                     }
                                                 }
                                                 if (ShutDownData[3] == "T")
@@ -1171,25 +1170,25 @@ namespace UPSConsoleApplication
                                         }
                                         else
                                         {
-                                            if (GetInt == 1)
+                                            if (MachineIndex == 1)
                                             {
                                                 MultiEventString11.CopyTo(MultiEventString, 0);
                                                 newEventString.CopyTo(eventString, 0);
                                                 MachineName = "Machine1";
                                             }
-                                            else if (GetInt == 2)
+                                            else if (MachineIndex == 2)
                                             {
                                                 MultiEventString21.CopyTo(MultiEventString, 0);
                                                 newEventString.CopyTo(eventString, 0);
                                                 MachineName = "Machine2";
                                             }
-                                            else if (GetInt == 3)
+                                            else if (MachineIndex == 3)
                                             {
                                                 MultiEventString31.CopyTo(MultiEventString, 0);
                                                 newEventString.CopyTo(eventString, 0);
                                                 MachineName = "Machine3";
                                             }
-                                            else if (GetInt == 4)
+                                            else if (MachineIndex == 4)
                                             {
                                                 MultiEventString41.CopyTo(MultiEventString, 0);
                                                 newEventString.CopyTo(eventString, 0);
@@ -1212,7 +1211,7 @@ namespace UPSConsoleApplication
                                                 string[] ShutDownData = AllSettingData[6].Split(',');
                                                 if (ShutDownData[5] == "T")
                                                 {
-                                                    UPSShutdownClose(GetInt.ToString(), false);
+                                                    UPSShutdownClose(MachineIndex.ToString(), false);
                                                 }
 
                                                 if (ShutDownData[1] == "T" || ShutDownData[5] == "T")
@@ -1259,8 +1258,8 @@ namespace UPSConsoleApplication
                                                     if (UPSStop != "0")
                                                     {
                                                         int tmpNum = Convert.ToInt32(UPSStop);
-                                                        UPSShutdown(tmpNum, GetInt.ToString(), false);
-                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + GetInt.ToString() + "&";
+                                                        UPSShutdown(tmpNum, MachineIndex.ToString(), false);
+                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + MachineIndex.ToString() + "&";
                                                     }
                                                 }
                                                 if (ShutDownData[1] == "T")
@@ -1304,8 +1303,8 @@ namespace UPSConsoleApplication
                                                     if (UPSStop != "0")
                                                     {
                                                         int tmpNum = Convert.ToInt32(UPSStop);
-                                                        UPSShutdown(tmpNum, GetInt.ToString(), false);
-                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + GetInt.ToString() + "&";
+                                                        UPSShutdown(tmpNum, MachineIndex.ToString(), false);
+                                                        ShutdownString = "UPSShutdown:" + UPSStop + "," + MachineIndex.ToString() + "&";
                                                     }
                                                 }
                                                 if (ShutDownData[3] == "T")
@@ -1361,10 +1360,10 @@ namespace UPSConsoleApplication
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 6);
                                             }
-                                            if (GetInt == 1) { eventString.CopyTo(MultiEventString11, 0); }
-                                            else if (GetInt == 2) { eventString.CopyTo(MultiEventString21, 0); }
-                                            else if (GetInt == 3) { eventString.CopyTo(MultiEventString31, 0); }
-                                            else if (GetInt == 4) { eventString.CopyTo(MultiEventString41, 0); }
+                                            if (MachineIndex == 1) { eventString.CopyTo(MultiEventString11, 0); }
+                                            else if (MachineIndex == 2) { eventString.CopyTo(MultiEventString21, 0); }
+                                            else if (MachineIndex == 3) { eventString.CopyTo(MultiEventString31, 0); }
+                                            else if (MachineIndex == 4) { eventString.CopyTo(MultiEventString41, 0); }
                                         }
                                         #endregion
                                         #endregion
@@ -1380,14 +1379,13 @@ namespace UPSConsoleApplication
                                     #region Status 2: Q2
                                     else if (CommandNumber == "Q2")
                                     {
-                                        int GetInt = MachineIndex;
                                         String Sendstring = "";
                                         String TmpRedata = "";
                                         byte[] RcvQ2data = new byte[10];
-                                        if (GetInt == 1) { Sendstring = "M1,Q2Data,"; }
-                                        else if (GetInt == 2) { Sendstring = "M2,Q2Data,"; }
-                                        else if (GetInt == 3) { Sendstring = "M3,Q2Data,"; }
-                                        else if (GetInt == 4) { Sendstring = "M4,Q2Data,"; }
+                                        if (MachineIndex == 1) { Sendstring = "M1,Q2Data,"; }
+                                        else if (MachineIndex == 2) { Sendstring = "M2,Q2Data,"; }
+                                        else if (MachineIndex == 3) { Sendstring = "M3,Q2Data,"; }
+                                        else if (MachineIndex == 4) { Sendstring = "M4,Q2Data,"; }
 
 
                                         if ((Buff.Length == 10) && (Buff[0] == 40) && (Buff[9] == 13))
@@ -1411,29 +1409,28 @@ namespace UPSConsoleApplication
                                     #region Status 3: I
                                     else if ((Buff.Length == 39) && (Buff[0] == 35 && Buff[27] == 32) && Buff[38] == 13)
                                     {
-                                        int GetInt = MachineIndex;
                                         for (int i = 0; i < Buff.Length - 1; i++)
                                         {
                                             rData2[i] = Buff[i];
                                         }
 
                                         TmpIData = System.Text.Encoding.ASCII.GetString(rData2);
-                                        if (GetInt == 1)
+                                        if (MachineIndex == 1)
                                         {
                                             MachineData0.ReceiveToInformation(TmpIData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M1,IData," + TmpIData;
                                         }
-                                        else if (GetInt == 2)
+                                        else if (MachineIndex == 2)
                                         {
                                             MachineData1.ReceiveToInformation(TmpIData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M2,IData," + TmpIData;
                                         }
-                                        else if (GetInt == 3)
+                                        else if (MachineIndex == 3)
                                         {
                                             MachineData2.ReceiveToInformation(TmpIData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M3,IData," + TmpIData;
                                         }
-                                        else if (GetInt == 4)
+                                        else if (MachineIndex == 4)
                                         {
                                             MachineData3.ReceiveToInformation(TmpIData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M4,IData," + TmpIData;
@@ -1445,7 +1442,6 @@ namespace UPSConsoleApplication
                                     #region Status 4: F
                                     else if ((Buff.Length == 22) && (Buff[0] == 35 && Buff[6] == 32) && Buff[21] == 13)// Get Q1 Rated Data
                                     {
-                                        int GetInt = MachineIndex;
                                         for (int i = 0; i < Buff.Length - 1; i++)
                                         {
                                             rData3[i] = Buff[i];
@@ -1453,22 +1449,22 @@ namespace UPSConsoleApplication
 
                                         TmpFData = System.Text.Encoding.ASCII.GetString(rData3);
                                         TmpFData = FtoMuiltLan(TmpFData);
-                                        if (GetInt == 1)
+                                        if (MachineIndex == 1)
                                         {
                                             MachineData0.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M1,FData," + TmpFData;
                                         }
-                                        else if (GetInt == 2)
+                                        else if (MachineIndex == 2)
                                         {
                                             MachineData1.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M2,FData," + TmpFData;
                                         }
-                                        else if (GetInt == 3)
+                                        else if (MachineIndex == 3)
                                         {
                                             MachineData2.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M3,FData," + TmpFData;
                                         }
-                                        else if (GetInt == 4)
+                                        else if (MachineIndex == 4)
                                         {
                                             MachineData3.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M4,FData," + TmpFData;
@@ -3206,10 +3202,9 @@ namespace UPSConsoleApplication
             String toname = To[2];
             toname = toname.Replace(" ", "_");
 
-            String mailBody = Body;
             Process p = new Process();
             String exeDir = PrePath.Trim('"');
-            string LASTcommand = from + " " + frompassword + " " + fromport + " " + smtp + " " + smtppassword + " " + to + " " + toaccount + " " + toname + " " + mailBody;
+            string LASTcommand = from + " " + frompassword + " " + fromport + " " + smtp + " " + smtppassword + " " + to + " " + toaccount + " " + toname + " " + Body;
             p.StartInfo.FileName = exeDir + "\\MailTo.exe";		//設定要啟動的檔案
             p.StartInfo.WorkingDirectory = exeDir;
             p.StartInfo.Arguments = LASTcommand;
@@ -3229,8 +3224,7 @@ namespace UPSConsoleApplication
             String LASTcommand = "";
             String exeDir = PrePath.Trim('"');
 
-            String Nocontent = Content;
-            String[] TmpStr = Nocontent.Split(' ');
+            String[] TmpStr = Content.Split(' ');
             if (TmpStr.Length > 1)
             {
                 Content = Content.Replace(" ", "_");
@@ -3333,8 +3327,7 @@ namespace UPSConsoleApplication
         private void OSShutdown()
         {
             MachineData0.AddEventToBank(MachineName, 12);
-            shoutdown tmpShutdown = new shoutdown();
-            tmpShutdown.DoExitWin(1);
+            new shoutdown().DoExitWin(1);
         }
         #endregion
         /**

@@ -757,7 +757,6 @@ namespace UserInterface
 
                 if (dataGridView2.RowCount > 1)
                 {
-                    string stealthDir;
                     string fileName2;
                     fileName2 = dateTimePicker2.Value.ToString("yyyyMM") + "EventLog";
 
@@ -770,9 +769,8 @@ namespace UserInterface
 
                     if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
-                        stealthDir = saveFileDialog1.FileName;
                         datagrid = dataGridView2;
-                        fileName = stealthDir;
+                        fileName = saveFileDialog1.FileName;
                         button27.Enabled = false;
                         button25.Enabled = false;
                         button24.Enabled = false;

@@ -335,8 +335,7 @@ namespace UserInterface
             //檢查時間是否合理---------------------------------
             try
             {
-                string tempstring=textBox1.Text;
-                string[] temptime=tempstring.Split(':');
+                string[] temptime=textBox1.Text.Split(':');
 
                 if (temptime.Length > 1)
                 {
@@ -478,8 +477,7 @@ namespace UserInterface
                 }
 
                 //---------------------------結束時間的檢查
-                string tempstring = textBox5.Text;
-                string[] temptime = tempstring.Split(':');
+                string[] temptime = textBox5.Text.Split(':');
                 if(temptime.Length <2)
                 {
                     textBox5.Text = "00:00";
@@ -621,7 +619,6 @@ namespace UserInterface
                 else
                 { EventTimes = comboBox2.SelectedItem.ToString(); }
 
-                string EventName3 = EventName;
                 string EventDate = dateTimePicker1.Value.ToString("yyyy/MM/dd");
                 string EventWeek = dateTimePicker1.Value.DayOfWeek.ToString();
 
@@ -651,7 +648,7 @@ namespace UserInterface
                         objAdapter = new OleDbDataAdapter(strCmd, objConn);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Machine", MachineName);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Repeat", EventTimes);
-                        objAdapter.SelectCommand.Parameters.AddWithValue("@Event", EventName3);
+                        objAdapter.SelectCommand.Parameters.AddWithValue("@Event", EventName);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Date", EventDate);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Week", EventWeek);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Time", EventTime);
@@ -919,8 +916,7 @@ namespace UserInterface
             //檢查時間是否合理---------------------------------
             try
             {
-                string tempstring = textBox1.Text;
-                string[] temptime = tempstring.Split(':');
+                string[] temptime = textBox1.Text.Split(':');
 
                 if (temptime.Length > 1)
                 {
@@ -1063,8 +1059,7 @@ namespace UserInterface
                 }
 
                 //---------------------------結束時間的檢查
-                string tempstring = textBox5.Text;
-                string[] temptime = tempstring.Split(':');
+                string[] temptime = textBox5.Text.Split(':');
                 if (temptime.Length < 2)
                 {
                     textBox5.Text = "00:00";
@@ -1208,7 +1203,6 @@ namespace UserInterface
                 {eventTimes = "NO";}
                 else
                 { eventTimes = comboBox2.SelectedItem.ToString();}
-                string eventName3 = EventName;
                 string eventDate = dateTimePicker1.Value.ToString("yyyy/MM/dd");
                 string eventWeek = dateTimePicker1.Value.DayOfWeek.ToString();
                 string eventTime = System.Convert.ToDateTime(textBox1.Text).ToString("HH:mm");
@@ -1252,7 +1246,7 @@ namespace UserInterface
                         objAdapter = new OleDbDataAdapter(strCmd, objConn);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Machine", machineName);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Repeat", eventTimes);
-                        objAdapter.SelectCommand.Parameters.AddWithValue("@Event", eventName3);
+                        objAdapter.SelectCommand.Parameters.AddWithValue("@Event", EventName);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Date", eventDate);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Week", eventWeek);
                         objAdapter.SelectCommand.Parameters.AddWithValue("@Time", eventTime);
