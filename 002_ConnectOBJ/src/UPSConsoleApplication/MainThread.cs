@@ -1576,7 +1576,7 @@ namespace UPSConsoleApplication
                         }
                         #endregion
                         currentTime = DateTime.Now;
-                        if ((currentTime.Ticks - LastAddBaseTime) > 10000000 * M_AddBaseTime && ConnOBJ.IsConnect)
+                        if ((currentTime.Ticks - LastAddBaseTime) > TimeSpan.TicksPerSecond * M_AddBaseTime && ConnOBJ.IsConnect)
                         {
                             MachineData0.AddToBank();
                             MachineData1.AddToBank();
@@ -2268,7 +2268,7 @@ namespace UPSConsoleApplication
                 }
 
                 currentTime = DateTime.Now;
-                if ((currentTime.Ticks - LastAddBaseTime) > 10000000 * M_AddBaseTime && StringAll != "" && remoteRecive)
+                if ((currentTime.Ticks - LastAddBaseTime) > TimeSpan.TicksPerSecond * M_AddBaseTime && StringAll != "" && remoteRecive)
                 {
                     MachineData0.AddToBank();
                     MachineData1.AddToBank();

@@ -439,7 +439,7 @@ namespace UserInterface
             {
                 bool YN1 = false;
                 bool YN2 = false;
-                TimeSpan sectime = new TimeSpan(00, 00, 00);
+                TimeSpan sectime = TimeSpan.Zero;
                 //------------------要執行時間的檢查
                 try
                 {
@@ -696,7 +696,7 @@ namespace UserInterface
             int ColmSize = dataGridView1.ColumnCount;
             DateTime DtmNow = DateTime.Now;
             DateTime dtmCood;
-              DateTime dtmtemp = System.Convert.ToDateTime("0001-1-1");
+              DateTime dtmtemp = DateTime.MinValue;
             TimeSpan tsdif;
             string strName = null;
 
@@ -1021,7 +1021,7 @@ namespace UserInterface
             {
                 bool YN1 = false;
                 bool YN2 = false;
-                TimeSpan sectime = new TimeSpan(00, 00, 00);
+                TimeSpan sectime = TimeSpan.Zero;
                 //------------------要執行時間的檢查
                 try
                 {
