@@ -424,8 +424,8 @@ namespace UPSConsoleApplication
                                         String[] smtp = AllSettingData[9].Split(',');
                                         String[] to = AllSettingData[10].Split(',');
 
-                                        String[] cellphone = AllSettingData[24].Split(',');
-                                        String[] cellphoneURL = AllSettingData[25].Split(',');
+                                        String[] smsGateway = AllSettingData[24].Split(',');
+                                        String[] smsAccount = AllSettingData[25].Split(',');
                                         String cellphoneID = AllSettingData[26];
                                         if (Convert.ToInt16(TmpQ1Data.Substring(19, 3)) > 105)
                                         {
@@ -444,8 +444,8 @@ namespace UPSConsoleApplication
                                                 string[] tmpinfo4 = AllSettingData[36].Split(',');
                                                 if (tmpinfo4[0] == "True"){
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                             }
                                         }
@@ -514,8 +514,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
 
 
@@ -563,8 +563,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
 
 
@@ -580,8 +580,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
 
 
@@ -597,8 +597,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
 
 
@@ -645,8 +645,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
 
                                                 MachineData0.AddEventToBank(MachineName, 9);
@@ -661,8 +661,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 1);
                                                 String ShutdownString = "";
@@ -705,8 +705,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 2);
                                                 String ShutdownString = "";
@@ -752,8 +752,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 4);
                                             }
@@ -767,8 +767,8 @@ namespace UPSConsoleApplication
                                                 if (tmpinfo4[0] == "True")
                                                 {
                                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 6);
                                             }
@@ -929,7 +929,7 @@ namespace UPSConsoleApplication
                                         ConnectStatus[MachineIndex - 1] = true;
                                         byte[] MultiEventString = new byte[8];
                                         byte[] eventString = new byte[8];
-                                        String MyMachindData = "";
+                                        String UPSName = "";
                                         #region Bypass,Power off, Battery low
 
                                         //事件記錄的判斷方式都是由接收到的資料進行判斷
@@ -954,25 +954,25 @@ namespace UPSConsoleApplication
                                         {
                                             MachineData0.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M1,Q1Data," + TmpQ1Data;
-                                            MyMachindData = ConfigData[0, 0];
+                                            UPSName = ConfigData[0, 0];
                                         }
                                         else if (MachineIndex == 2)
                                         {
                                             MachineData1.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M2,Q1Data," + TmpQ1Data;
-                                            MyMachindData = ConfigData[1, 0];
+                                            UPSName = ConfigData[1, 0];
                                         }
                                         else if (MachineIndex == 3)
                                         {
                                             MachineData2.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M3,Q1Data," + TmpQ1Data;
-                                            MyMachindData = ConfigData[2, 0];
+                                            UPSName = ConfigData[2, 0];
                                         }
                                         else if (MachineIndex == 4)
                                         {
                                             MachineData3.ReceiveToData(TmpQ1Data, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M4,Q1Data," + TmpQ1Data;
-                                            MyMachindData = ConfigData[3, 0];
+                                            UPSName = ConfigData[3, 0];
                                         }
 
                                         //--------------------超過105%要有訊息出來，email要有寄email出來
@@ -981,8 +981,8 @@ namespace UPSConsoleApplication
                                         String[] smtp = AllSettingData[9].Split(',');
                                         String[] to = AllSettingData[10].Split(',');
 
-                                        String[] cellphone = AllSettingData[24].Split(',');
-                                        String[] cellphoneURL = AllSettingData[25].Split(',');
+                                        String[] smsGateway = AllSettingData[24].Split(',');
+                                        String[] smsAccount = AllSettingData[25].Split(',');
                                         String cellphoneID = AllSettingData[26];
                                         if (Convert.ToInt16(TmpQ1Data.Substring(19, 3)) > 105)
                                         {
@@ -991,15 +991,15 @@ namespace UPSConsoleApplication
                                                 EventOverLoad[MachineIndex - 1] = true;
                                                 string[] tmpinfo1 = AllSettingData[20].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[36].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 8);
                                             }
@@ -1078,15 +1078,15 @@ namespace UPSConsoleApplication
                                                 EventPowerOff = true;
                                                 string[] tmpinfo1 = AllSettingData[16].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[32].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                             }
                                             if (MultiEventString[1] == '1')
@@ -1126,45 +1126,45 @@ namespace UPSConsoleApplication
 
                                                 string[] tmpinfo1 = AllSettingData[17].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[33].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                             }
                                             if (MultiEventString[3] == '1')
                                             {
                                                 string[] tmpinfo1 = AllSettingData[21].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[37].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                             }
                                             if (MultiEventString[5] == '1')
                                             {
                                                 string[] tmpinfo1 = AllSettingData[22].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[38].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                             }
                                         }
@@ -1221,15 +1221,15 @@ namespace UPSConsoleApplication
 
                                                 string[] tmpinfo1 = AllSettingData[18].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[34].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
 
                                                 MachineData0.AddEventToBank(MachineName, 9);
@@ -1239,15 +1239,15 @@ namespace UPSConsoleApplication
                                             {
                                                 string[] tmpinfo1 = AllSettingData[16].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[32].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 1);
                                                 String ShutdownString = "";
@@ -1284,15 +1284,15 @@ namespace UPSConsoleApplication
                                                 EventBatteryLow = true;
                                                 string[] tmpinfo1 = AllSettingData[17].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[33].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 2);
                                                 String ShutdownString = "";
@@ -1332,15 +1332,15 @@ namespace UPSConsoleApplication
                                             {
                                                 string[] tmpinfo1 = AllSettingData[21].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[37].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 4);
                                             }
@@ -1348,15 +1348,15 @@ namespace UPSConsoleApplication
                                             {
                                                 string[] tmpinfo1 = AllSettingData[22].Split(',');
                                                 if (tmpinfo1[0] == "True"){
-                                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                                     SendMail(from, smtp, to, tmpinfo5);
                                                 }
                                                 string[] tmpinfo4 = AllSettingData[38].Split(',');
                                                 if (tmpinfo4[0] == "True")
                                                 {
-                                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                                 }
                                                 MachineData0.AddEventToBank(MachineName, 6);
                                             }
@@ -1619,8 +1619,8 @@ namespace UPSConsoleApplication
                 if (StringAll != "" && StringAll.Length == 57 && StringAll.Substring(10, 1) == "(")
                 {
                     String buffString = StringAll.Substring(10, 46) + '\r';
-                    String TmpMul="";
-                    TmpMul = StringAll.Substring(3, 2);
+                    String Protocol="";
+                    Protocol = StringAll.Substring(3, 2);
                     if (SingleMode)//Single Mode
                     {
                         if (StringAll.Substring(0, 2) == "M1")
@@ -1630,8 +1630,8 @@ namespace UPSConsoleApplication
                             String[] smtp = AllSettingData[9].Split(',');
                             String[] To = AllSettingData[10].Split(',');
 
-                            String[] cellphone = AllSettingData[24].Split(',');
-                            String[] cellphoneURL = AllSettingData[25].Split(',');
+                            String[] smsGateway = AllSettingData[24].Split(',');
+                            String[] smsAccount = AllSettingData[25].Split(',');
                             String cellphoneID = AllSettingData[26];
                             if (Convert.ToInt16(buffString.Substring(19, 3)) > 105)
                             {
@@ -1648,8 +1648,8 @@ namespace UPSConsoleApplication
                                 if (tmpinfo4[0] == "True")
                                 {
                                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                                 }
                             }
@@ -1698,8 +1698,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                 }
                                 if (EventString1[1] == '1')
@@ -1728,8 +1728,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                 }
 
@@ -1743,8 +1743,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                 }
 
@@ -1758,8 +1758,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                 }
                             }
@@ -1782,8 +1782,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                     MachineData0.AddEventToBank(MachineName, 9);
                                 }
@@ -1797,8 +1797,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                     MachineData0.AddEventToBank(MachineName, 1);
                                     string[] ShutDownData = AllSettingData[6].Split(',');
@@ -1824,8 +1824,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                     string[] ShutDownData = AllSettingData[6].Split(',');
                                     if (ShutDownData[3] == "T")
@@ -1855,8 +1855,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                     MachineData0.AddEventToBank(MachineName, 4);
                                 }
@@ -1870,8 +1870,8 @@ namespace UPSConsoleApplication
                                     if (tmpinfo4[0] == "True")
                                     {
                                         String phonestring = tmpinfo4[1].Replace(" ", "_");
-                                        if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                        else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                        if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                        else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                     }
                                     MachineData0.AddEventToBank(MachineName, 6);
                                 }
@@ -1891,14 +1891,14 @@ namespace UPSConsoleApplication
                     {
                         byte[] MultiEventString = new byte[8];
                         byte[] eventString = new byte[8];
-                        String MyMachindData = "";
+                        String UPSName = "";
 
                         String[] from = AllSettingData[8].Split(',');
                         String[] smtp = AllSettingData[9].Split(',');
                         String[] To = AllSettingData[10].Split(',');
 
-                        String[] cellphone = AllSettingData[24].Split(',');
-                        String[] cellphoneURL = AllSettingData[25].Split(',');
+                        String[] smsGateway = AllSettingData[24].Split(',');
+                        String[] smsAccount = AllSettingData[25].Split(',');
                         String cellphoneID = AllSettingData[26];
                         //--------------------超過105%要有訊息出來，email要有寄email出來
                         if ((StringAll.Substring(0, 2) == "M1" && MultiEventString11[0] == 0) || (StringAll.Substring(0, 2) == "M2" && MultiEventString21[0] == 0) || (StringAll.Substring(0, 2) == "M3" && MultiEventString31[0] == 0) || (StringAll.Substring(0, 2) == "M4" && MultiEventString41[0] == 0))
@@ -1907,28 +1907,28 @@ namespace UPSConsoleApplication
                             if (StringAll.Substring(0, 2) == "M1")
                             {
                                 MachineName = "Machine1";
-                                MyMachindData = ConfigData[0, 0];
+                                UPSName = ConfigData[0, 0];
                                 newEventString.CopyTo(MultiEventString11, 0);
                                 MultiEventString11.CopyTo(MultiEventString, 0);
                             }
                             else if (StringAll.Substring(0, 2) == "M2")
                             {
                                 MachineName = "Machine2";
-                                MyMachindData = ConfigData[1, 0];
+                                UPSName = ConfigData[1, 0];
                                 newEventString.CopyTo(MultiEventString21, 0);
                                 MultiEventString21.CopyTo(MultiEventString, 0);
                             }
                             else if (StringAll.Substring(0, 2) == "M3")
                             {
                                 MachineName = "Machine3";
-                                MyMachindData = ConfigData[2, 0];
+                                UPSName = ConfigData[2, 0];
                                 newEventString.CopyTo(MultiEventString31, 0);
                                 MultiEventString31.CopyTo(MultiEventString, 0);
                             }
                             else if (StringAll.Substring(0, 2) == "M4")
                             {
                                 MachineName = "Machine4";
-                                MyMachindData = ConfigData[3, 0];
+                                UPSName = ConfigData[3, 0];
                                 newEventString.CopyTo(MultiEventString41, 0);
                                 MultiEventString41.CopyTo(MultiEventString, 0);
                             }
@@ -1961,15 +1961,15 @@ namespace UPSConsoleApplication
                                 EventPowerOff = true;
                                 string[] tmpinfo1 = AllSettingData[16].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[32].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                             }
                             if (MultiEventString[1] == '1')
@@ -1992,15 +1992,15 @@ namespace UPSConsoleApplication
                                 }
                                 string[] tmpinfo1 = AllSettingData[17].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[33].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                             }
 
@@ -2008,16 +2008,16 @@ namespace UPSConsoleApplication
                             {
                                 string[] tmpinfo1 = AllSettingData[21].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                     
                                 }
                                 string[] tmpinfo4 = AllSettingData[37].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                             }
 
@@ -2025,15 +2025,15 @@ namespace UPSConsoleApplication
                             {
                                 string[] tmpinfo1 = AllSettingData[22].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[38].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                             }
 
@@ -2046,28 +2046,28 @@ namespace UPSConsoleApplication
                             if (StringAll.Substring(0, 2) == "M1")
                             {
                                 MachineName = "Machine1";
-                                MyMachindData = ConfigData[0, 0];
+                                UPSName = ConfigData[0, 0];
                                 MultiEventString11.CopyTo(MultiEventString, 0);
                                 newEventString.CopyTo(eventString, 0);
                             }
                             else if (StringAll.Substring(0, 2) == "M2")
                             {
                                 MachineName = "Machine2";
-                                MyMachindData = ConfigData[1, 0];
+                                UPSName = ConfigData[1, 0];
                                 MultiEventString21.CopyTo(MultiEventString, 0);
                                 newEventString.CopyTo(eventString, 0);
                             }
                             else if (StringAll.Substring(0, 2) == "M3")
                             {
                                 MachineName = "Machine3";
-                                MyMachindData = ConfigData[2, 0];
+                                UPSName = ConfigData[2, 0];
                                 MultiEventString31.CopyTo(MultiEventString, 0);
                                 newEventString.CopyTo(eventString, 0);
                             }
                             else if (StringAll.Substring(0, 2) == "M4")
                             {
                                 MachineName = "Machine4";
-                                MyMachindData = ConfigData[3, 0];
+                                UPSName = ConfigData[3, 0];
                                 MultiEventString41.CopyTo(MultiEventString, 0);
                                 newEventString.CopyTo(eventString, 0);
                             }
@@ -2081,15 +2081,15 @@ namespace UPSConsoleApplication
                                 string[] tmpinfo1 = AllSettingData[18].Split(',');
                                 if (tmpinfo1[0] == "True")
                                 {
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[34].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                                 MachineData0.AddEventToBank(MachineName, 9);
                             }
@@ -2097,15 +2097,15 @@ namespace UPSConsoleApplication
                             {
                                 string[] tmpinfo1 = AllSettingData[16].Split(',');
                                 if (tmpinfo1[0] == "True") {
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[32].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                                 string[] ShutDownData = AllSettingData[6].Split(',');
                                 if (ShutDownData[1] == "T")
@@ -2126,15 +2126,15 @@ namespace UPSConsoleApplication
                                 EventBatteryLow = true;
                                 string[] tmpinfo1 = AllSettingData[17].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[33].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                                 string[] ShutDownData = AllSettingData[6].Split(',');
                                 if (ShutDownData[3] == "T")
@@ -2158,15 +2158,15 @@ namespace UPSConsoleApplication
                             {
                                 string[] tmpinfo1 = AllSettingData[21].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[37].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                                 MachineData0.AddEventToBank(MachineName, 4);
                             }
@@ -2174,15 +2174,15 @@ namespace UPSConsoleApplication
                             {
                                 string[] tmpinfo1 = AllSettingData[22].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[38].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                                 MachineData0.AddEventToBank(MachineName, 6);
                             }
@@ -2199,15 +2199,15 @@ namespace UPSConsoleApplication
                                 EventOverLoad[OverLoadIndex] = true;
                                 string[] tmpinfo1 = AllSettingData[20].Split(',');
                                 if (tmpinfo1[0] == "True"){
-                                    String tmpinfo5 = MyMachindData + " " + tmpinfo1[1];
+                                    String tmpinfo5 = UPSName + " " + tmpinfo1[1];
                                     SendMail(from, smtp, To, tmpinfo5);
                                 }
                                 string[] tmpinfo4 = AllSettingData[36].Split(',');
                                 if (tmpinfo4[0] == "True")
                                 {
-                                    String phonestring = MyMachindData + "_" + tmpinfo4[1].Replace(" ", "_");
-                                    if (cellphone.Length == 2) { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, cellphone[1]); }
-                                    else { SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], phonestring, cellphoneID, ""); }
+                                    String phonestring = UPSName + "_" + tmpinfo4[1].Replace(" ", "_");
+                                    if (smsGateway.Length == 2) { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, smsGateway[1]); }
+                                    else { SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], phonestring, cellphoneID, ""); }
                                 }
                                 MachineData0.AddEventToBank(MachineName, 8);
                             }
@@ -2219,19 +2219,19 @@ namespace UPSConsoleApplication
                     }
                     if (StringAll.Substring(0, 2) == "M1")
                     {
-                        MachineData0.ReceiveToData(buffString, TmpMul);
+                        MachineData0.ReceiveToData(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M2")
                     {
-                        MachineData1.ReceiveToData(buffString, TmpMul);
+                        MachineData1.ReceiveToData(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M3")
                     {
-                        MachineData2.ReceiveToData(buffString, TmpMul);
+                        MachineData2.ReceiveToData(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M4")
                     {
-                        MachineData3.ReceiveToData(buffString, TmpMul);
+                        MachineData3.ReceiveToData(buffString, Protocol);
                     }
 
                     remoteRecive = true;
@@ -2242,22 +2242,22 @@ namespace UPSConsoleApplication
 
                     String buffString = StringAll.Substring(9, 21) + '\r';
 
-                    String TmpMul = "Q1";
+                    String Protocol = "Q1";
                     if (StringAll.Substring(0, 2) == "M1")
                     {
-                        MachineData0.ReceiveToRoating(buffString, TmpMul);
+                        MachineData0.ReceiveToRoating(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M2")
                     {
-                        MachineData1.ReceiveToRoating(buffString, TmpMul);
+                        MachineData1.ReceiveToRoating(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M3")
                     {
-                        MachineData2.ReceiveToRoating(buffString, TmpMul);
+                        MachineData2.ReceiveToRoating(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M4")
                     {
-                        MachineData3.ReceiveToRoating(buffString, TmpMul);
+                        MachineData3.ReceiveToRoating(buffString, Protocol);
                     }
                     remoteRecive = true;
                     #endregion
@@ -3115,25 +3115,25 @@ namespace UPSConsoleApplication
                 EventDiscon[MachineIndex - 1] = true;
                 EventCon[MachineIndex - 1] = false;
                 string[] tmpinfo1 = AllSettingData[14].Split(',');
-                String From = ConfigData[MachineIndex - 1, 0];
+                String UPSName = ConfigData[MachineIndex - 1, 0];
                 if (tmpinfo1[0] == "True")
                 {
                     String[] from = AllSettingData[8].Split(',');
                     String[] smtp = AllSettingData[9].Split(',');
                     String[] to = AllSettingData[10].Split(',');
-                    SendMail(from, smtp, to, From + ", " + tmpinfo1[1]);
+                    SendMail(from, smtp, to, UPSName + ", " + tmpinfo1[1]);
                 }
                 string[] tmpinfo4 = AllSettingData[30].Split(',');
                 if (tmpinfo4[0] == "True")
                 {
-                    String[] cellphone = AllSettingData[24].Split(',');
-                    String[] cellphoneURL = AllSettingData[25].Split(',');
+                    String[] smsGateway = AllSettingData[24].Split(',');
+                    String[] smsAccount = AllSettingData[25].Split(',');
                     String cellphoneID = AllSettingData[26];
                     String APIID;
-                    if (cellphone.Length == 1) { APIID = ""; }
-                    else { APIID = cellphone[1]; }
+                    if (smsGateway.Length == 1) { APIID = ""; }
+                    else { APIID = smsGateway[1]; }
                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                    SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], From + "," + phonestring, cellphoneID, APIID);
+                    SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], UPSName + "," + phonestring, cellphoneID, APIID);
                 }
             }
         }
@@ -3159,25 +3159,25 @@ namespace UPSConsoleApplication
                 EventDiscon[MachineIndex - 1] = false;
                 MachineData0.AddEventToBank(MachineName, 10);
                 string[] tmpinfo1 = AllSettingData[13].Split(',');
-                String From = ConfigData[MachineIndex - 1, 0];
+                String UPSName = ConfigData[MachineIndex - 1, 0];
                 if (tmpinfo1[0] == "True")
                 {
                     String[] from = AllSettingData[8].Split(',');
                     String[] smtp = AllSettingData[9].Split(',');
                     String[] To = AllSettingData[10].Split(',');
-                    SendMail(from, smtp, To, From + ", " + tmpinfo1[1]);
+                    SendMail(from, smtp, To, UPSName + ", " + tmpinfo1[1]);
                 }
                 string[] tmpinfo4 = AllSettingData[29].Split(',');
                 if (tmpinfo4[0] == "True")
                 {
-                    String[] cellphone = AllSettingData[24].Split(',');
-                    String[] cellphoneURL = AllSettingData[25].Split(',');
+                    String[] smsGateway = AllSettingData[24].Split(',');
+                    String[] smsAccount = AllSettingData[25].Split(',');
                     String cellphoneID = AllSettingData[26];
                     String APIID;
-                    if (cellphone.Length == 1) { APIID = ""; }
-                    else { APIID = cellphone[1]; }
+                    if (smsGateway.Length == 1) { APIID = ""; }
+                    else { APIID = smsGateway[1]; }
                     String phonestring = tmpinfo4[1].Replace(" ", "_");
-                    SenSMS(cellphone[0], cellphoneURL[0], cellphoneURL[1], From + "," + phonestring, cellphoneID, APIID);
+                    SenSMS(smsGateway[0], smsAccount[0], smsAccount[1], UPSName + "," + phonestring, cellphoneID, APIID);
                 }
             }
 
