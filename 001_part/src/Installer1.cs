@@ -120,17 +120,17 @@ namespace InstallClass
                     if (Distinguish64or32System() == "64")
                     {
                         RegistryKey rsg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Run");
-                        string DLLPath = (string)rsg.GetValue("UPS Utility");
-                        int m = DLLPath.LastIndexOf(@"\");
-                        Path = DLLPath.Substring(0, m);
+                        string UIPath = (string)rsg.GetValue("UPS Utility");
+                        int m = UIPath.LastIndexOf(@"\");
+                        Path = UIPath.Substring(0, m);
                         rsg.Close();
                     }
                     else
                     {
                         RegistryKey rsg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
-                        string DLLPath = (string)rsg.GetValue("UPS Utility");
-                        int m = DLLPath.LastIndexOf(@"\");
-                        Path = DLLPath.Substring(0, m);
+                        string UIPath = (string)rsg.GetValue("UPS Utility");
+                        int m = UIPath.LastIndexOf(@"\");
+                        Path = UIPath.Substring(0, m);
                         rsg.Close();
                     }
 
@@ -139,9 +139,9 @@ namespace InstallClass
                 else
                 {
                     RegistryKey rsg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
-                    string DLLPath = (string)rsg.GetValue("UPS Utility");
-                    int m = DLLPath.LastIndexOf(@"\");
-                    Path = DLLPath.Substring(0, m);
+                    string UIPath = (string)rsg.GetValue("UPS Utility");
+                    int m = UIPath.LastIndexOf(@"\");
+                    Path = UIPath.Substring(0, m);
                     rsg.Close();
                 }
 
@@ -231,9 +231,9 @@ namespace InstallClass
             {
                 //讀取登錄檔所記錄的路徑
                 RegistryKey rsg = Registry.LocalMachine.OpenSubKey(@"Software\microsoft\windows\currentversion\Run");
-                string Service = (string)rsg.GetValue("UPS Utility");
-                int m = Service.LastIndexOf(@"\");
-                DLLPath = Service.Substring(0, m);
+                string UIPath = (string)rsg.GetValue("UPS Utility");
+                int m = UIPath.LastIndexOf(@"\");
+                DLLPath = UIPath.Substring(0, m);
                 rsg.Close();
             }
             catch

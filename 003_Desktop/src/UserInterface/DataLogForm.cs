@@ -737,8 +737,8 @@ namespace UserInterface
                         {
                             if (i % temp == 0)
                             {
-                                int flag = i / temp;
-                                if (flag < 100)
+                                int percent = i / temp;
+                                if (percent < 100)
                                 {
                                     progressBar1.Value = i / temp;
                                 }

@@ -327,8 +327,8 @@ namespace UserInterface
             defaultSet();
 
             dateTimePicker2.Value = DateTime.Now;
-            String machineName2 = dateTimePicker2.Value.ToString("yyyy/MM");
-            LoadData("All", machineName2);
+            String SelectDate = dateTimePicker2.Value.ToString("yyyy/MM");
+            LoadData("All", SelectDate);
         }
 
         void defaultSet()
@@ -392,8 +392,8 @@ namespace UserInterface
             {
                 machineName = "Machine4";
             }
-            String machineName2 = dateTimePicker2.Value.ToString("yyyy/MM");
-            LoadData(machineName, machineName2);
+            String SelectDate = dateTimePicker2.Value.ToString("yyyy/MM");
+            LoadData(machineName, SelectDate);
         }
 
         private void LoadData(String machineName, string SelectDate)
@@ -554,7 +554,7 @@ namespace UserInterface
                 machineName = "Machine4";
             }
 
-            string machineName2 = dateTimePicker2.Value.ToString("yyyy/MM");
+            string SelectDate = dateTimePicker2.Value.ToString("yyyy/MM");
 
             DataTable tab = new DataTable("EventList1");
 
@@ -647,7 +647,7 @@ namespace UserInterface
                     Select += " Order by  [date]";
                     Select = Select.Replace("(or", "(");
                 dataAdapter = new OleDbDataAdapter(Select, connection);
-                dataAdapter.SelectCommand.Parameters.AddWithValue("@SelectDate", machineName2);
+                dataAdapter.SelectCommand.Parameters.AddWithValue("@SelectDate", SelectDate);
                 if (machineName != "All")
                 {
                     dataAdapter.SelectCommand.Parameters.AddWithValue("@MachineName", machineName);

@@ -380,73 +380,73 @@ namespace UserInterface
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] < 2)
                             {
-                                Pen Bluepen = new Pen(Color.Blue, 2);
+                                Pen pen = new Pen(Color.Blue, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
 
-                                Bluepen = new Pen(Color.Red, 2);
+                                pen = new Pen(Color.Red, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
 
-                                Bluepen = new Pen(Color.Green, 2);
+                                pen = new Pen(Color.Green, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
 
-                                Bluepen = new Pen(Color.Purple, 2);
+                                pen = new Pen(Color.Purple, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 1)
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] < 2)
                             {
-                                Pen Bluepen = new Pen(Color.Blue, 2);
+                                Pen pen = new Pen(Color.Blue, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 2)
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] < 2)
                             {
-                                Pen Bluepen = new Pen(Color.Red, 2);
+                                Pen pen = new Pen(Color.Red, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 3)
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] < 2)
                             {
-                                Pen Bluepen = new Pen(Color.Green, 2);
+                                Pen pen = new Pen(Color.Green, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] < 2)
                             {
-                                Pen Bluepen = new Pen(Color.Purple, 2);
+                                Pen pen = new Pen(Color.Purple, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                     }
@@ -506,73 +506,73 @@ namespace UserInterface
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] <= 3)
                             {
-                                Pen Bluepen = new Pen(Color.Blue, 2);
+                                Pen pen = new Pen(Color.Blue, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
 
-                                Bluepen = new Pen(Color.Red, 2);
+                                pen = new Pen(Color.Red, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
 
-                                Bluepen = new Pen(Color.Green, 2);
+                                pen = new Pen(Color.Green, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
 
-                                Bluepen = new Pen(Color.Purple, 2);
+                                pen = new Pen(Color.Purple, 2);
                                 point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 1)
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] <= 3)
                             {
-                                Pen Bluepen = new Pen(Color.Blue, 2);
+                                Pen pen = new Pen(Color.Blue, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 1]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 1]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 2)
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] <= 3)
                             {
-                                Pen Bluepen = new Pen(Color.Red, 2);
+                                Pen pen = new Pen(Color.Red, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 2]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 2]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else if (DataNameIndex == 3)
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] <= 3)
                             {
-                                Pen Bluepen = new Pen(Color.Green, 2);
+                                Pen pen = new Pen(Color.Green, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 3]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 3]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                         else
                         {
                             if (pixel[i + 1, 0] - pixel[i, 0] <= 3)
                             {
-                                Pen Bluepen = new Pen(Color.Purple, 2);
+                                Pen pen = new Pen(Color.Purple, 2);
                                 Point point1 = new Point(pixel[i, 0] + 90, 305 - pixel[i, 4]);
                                 Point point2 = new Point(pixel[i + 1, 0] + 90, 305 - pixel[i + 1, 4]);
-                                g.DrawLine(Bluepen, point1, point2);
-                                Bluepen.Dispose();
+                                g.DrawLine(pen, point1, point2);
+                                pen.Dispose();
                             }
                         }
                     }
