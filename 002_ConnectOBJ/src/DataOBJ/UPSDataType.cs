@@ -34,7 +34,7 @@ namespace DataOBJ
         //啟動電池測試
         private bool M_TestProgress = false;
         //關閉模式
-        private bool M_ShuntdownActive= false;
+        private bool M_ShutdownActive= false;
         //蜂鳴聲
         private bool M_Beep = false;
         public bool TcOrTF = true;
@@ -191,12 +191,12 @@ namespace DataOBJ
             }
         }
 
-        public bool ShuntdownActive {
+        public bool ShutdownActive {
             get {
-                return M_ShuntdownActive;
+                return M_ShutdownActive;
             }
             set {
-                M_ShuntdownActive = value;
+                M_ShutdownActive = value;
             }
         }
 
@@ -317,7 +317,7 @@ namespace DataOBJ
                     UPSFailed = ResArray[7].Substring(3, 1) == "1";
                     UPStype = ResArray[7].Substring(4, 1) == "1";
                     TestProgress = ResArray[7].Substring(5, 1) == "1";
-                    ShuntdownActive = ResArray[7].Substring(6, 1) == "1";
+                    ShutdownActive = ResArray[7].Substring(6, 1) == "1";
                     Beep = ResArray[7].Substring(7, 1) == "1";
                     BatVoltage = float.Parse(ResArray[5]);
 
@@ -328,7 +328,7 @@ namespace DataOBJ
             }
         }
 
-        public void ReceiveToRoating(String Receive, String ConnPort)
+        public void ReceiveToRating(String Receive, String ConnPort)
         {
             if (Receive == null) return;
             if (ConnPort == "Q1")
@@ -406,7 +406,7 @@ namespace DataOBJ
             M_UPSFailed=false;
             M_UPStype=false;
             M_TestProgress=false;
-            M_ShuntdownActive=false;
+            M_ShutdownActive=false;
             M_Beep=false;
             M_RatingVoltage=0.0f;
             M_RatingCurrent=0.0f;

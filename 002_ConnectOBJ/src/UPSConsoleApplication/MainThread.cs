@@ -827,25 +827,25 @@ namespace UPSConsoleApplication
                                         }
 
                                         TmpFData = System.Text.Encoding.ASCII.GetString(rData3);
-                                        TmpFData = FtoMuiltLan(TmpFData);
+                                        TmpFData = FtoMultiLan(TmpFData);
                                         if (MachineIndex == 1)
                                         {
-                                            MachineData0.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData0.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M1,FData," + TmpFData;
                                         }
                                         else if (MachineIndex == 2)
                                         {
-                                            MachineData1.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData1.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M2,FData," + TmpFData;
                                         }
                                         else if (MachineIndex == 3)
                                         {
-                                            MachineData2.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData2.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M3,FData," + TmpFData;
                                         }
                                         else if (MachineIndex == 4)
                                         {
-                                            MachineData3.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData3.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M4,FData," + TmpFData;
                                         }
                                         stage = StageName.SendByte;
@@ -1448,25 +1448,25 @@ namespace UPSConsoleApplication
                                         }
 
                                         TmpFData = System.Text.Encoding.ASCII.GetString(rData3);
-                                        TmpFData = FtoMuiltLan(TmpFData);
+                                        TmpFData = FtoMultiLan(TmpFData);
                                         if (MachineIndex == 1)
                                         {
-                                            MachineData0.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData0.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M1,FData," + TmpFData;
                                         }
                                         else if (MachineIndex == 2)
                                         {
-                                            MachineData1.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData1.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M2,FData," + TmpFData;
                                         }
                                         else if (MachineIndex == 3)
                                         {
-                                            MachineData2.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData2.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M3,FData," + TmpFData;
                                         }
                                         else if (MachineIndex == 4)
                                         {
-                                            MachineData3.ReceiveToRoating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
+                                            MachineData3.ReceiveToRating(TmpFData, ConfigData[(MachineIndex - 1), 1]);
                                             NetString = "M4,FData," + TmpFData;
                                         }
                                         States1 = 1;
@@ -2245,19 +2245,19 @@ namespace UPSConsoleApplication
                     String Protocol = "Q1";
                     if (StringAll.Substring(0, 2) == "M1")
                     {
-                        MachineData0.ReceiveToRoating(buffString, Protocol);
+                        MachineData0.ReceiveToRating(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M2")
                     {
-                        MachineData1.ReceiveToRoating(buffString, Protocol);
+                        MachineData1.ReceiveToRating(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M3")
                     {
-                        MachineData2.ReceiveToRoating(buffString, Protocol);
+                        MachineData2.ReceiveToRating(buffString, Protocol);
                     }
                     else if (StringAll.Substring(0, 2) == "M4")
                     {
-                        MachineData3.ReceiveToRoating(buffString, Protocol);
+                        MachineData3.ReceiveToRating(buffString, Protocol);
                     }
                     remoteRecive = true;
                     #endregion
@@ -3897,8 +3897,8 @@ namespace UPSConsoleApplication
          * UI need the rate parameter.
          * 
          */
-        #region FtoMuiltLan
-        private String FtoMuiltLan(String Fdata)
+        #region FtoMultiLan
+        private String FtoMultiLan(String Fdata)
         {
             Fdata = Fdata.Substring(1, Fdata.Length - 1);
             string[] tmpStr = Fdata.Split(" ".ToCharArray());
