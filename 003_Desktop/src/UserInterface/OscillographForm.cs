@@ -662,8 +662,6 @@ namespace UserInterface
             Pen BluePen = new Pen(Color.Blue, 3);
             Graphics g1 = Graphics.FromImage(surface1);
 
-            BluePen.Dispose();
-            BluePen = new Pen(Color.Blue, 3);
             g1.DrawLine(BluePen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
             BluePen.Dispose();
             g1.Dispose();
@@ -684,8 +682,6 @@ namespace UserInterface
             Pen RedPen = new Pen(Color.Red, 3);
             Graphics g2 = Graphics.FromImage(surface2);
 
-            RedPen.Dispose();
-            RedPen = new Pen(Color.Red, 3);
             g2.DrawLine(RedPen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
             RedPen.Dispose();
             g2.Dispose();
@@ -706,8 +702,6 @@ namespace UserInterface
             Pen GreenPen = new Pen(Color.Green, 3);
             Graphics g3 = Graphics.FromImage(surface3);
 
-            GreenPen.Dispose();
-            GreenPen = new Pen(Color.Green, 3);
             g3.DrawLine(GreenPen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
             GreenPen.Dispose();
             g3.Dispose();
@@ -728,8 +722,6 @@ namespace UserInterface
             Pen PurplePen = new Pen(Color.Purple, 3);
             Graphics g4 = Graphics.FromImage(surface4);
 
-            PurplePen.Dispose();
-            PurplePen = new Pen(Color.Purple, 3);
             g4.DrawLine(PurplePen, Convert.ToInt16(1 * PW), Convert.ToInt16(8 * PW), Convert.ToInt16(20 * PW), Convert.ToInt16(8 * PW));
             PurplePen.Dispose();
             g4.Dispose();
